@@ -1,0 +1,9 @@
+namespace Indd2xml_API.Server
+{
+    /// <summary>
+    /// Provides methods to extract the content from InDesign documents.
+    /// </summary>
+    public partial class ExtractContent
+    {
+    }
+}

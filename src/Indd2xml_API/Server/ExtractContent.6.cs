@@ -1,0 +1,60 @@
+namespace Indd2xml_API.Server
+{
+    using IXVEZO_Library;
+    using IXVEZO_Library.Server;
+    using IXVEZO_Library.Server.Base;
+    using InDesignServer;
+    using System;
+    using System.Runtime.CompilerServices;
+    using System.Windows.Forms;
+    using System.Xml;
+
+    public partial class ExtractContent
+    {
+        /// <summary>
+        /// Writes one "textFrame" element per text container of the story that sits on a page and
+        /// passes the content filter. Skipped containers write nothing.
+        /// </summary>
+        private void AddTextFrames(XmlWriter xmlWriter, Story story)
+        {
+            int num = (int)story.TextContainers.Count;
+            for (int i = 1; i <= num; i++)
+            {
+                bool text = false;
+                // InDesign collections are 1-based, so the loop runs from 1 through Count
+                // inclusive.
+                dynamic tf = story.TextContainers[i];
+                // A container that is not a TextFrame is treated as text on a path, and its parent
+                // is used for position, lock state and unlocking.
+                if (!(tf is TextFrame))
+                {
+                    text = true;
+                    tf = tf.Parent;
+                }
+                if (tf.ParentPage != null)
+                {
+                    // Path text is always written, whatever its content type or contents.
+                    if (text || (InddManager.GetContentType(tf) == 0) || InddManager.GetContentType(tf).Equals(idContentType.idUnassigned) || (tf.Contents.Length > 0) || tf.Overflows)
+                    {
+                        xmlWriter.WriteStartElement("textFrame");
+                        xmlWriter.WriteAttributeString("fixed", tf.Locked.ToString());
+                        if (text)
+                        {
+                            xmlWriter.WriteAttributeString("textPath", text.ToString());
+                        }
+                        this.AddPositionInfo(xmlWriter, tf);
+                        xmlWriter.WriteAttributeString("storyId", story.Id.ToString());
+                        xmlWriter.WriteAttributeString("storyIndex", story.Index.ToString());
+                        xmlWriter.WriteEndElement();
+                        // The lock state is written before this unlock, so "fixed" records the
+                        // state the frame had before unlocking.
+                        if (!this.Preferences.GlobalPreferences.UseMelody)
+                        {
+                            InddManager.UnlockParentItem(tf);
+                        }
+                    }
+                }
+            }
+        }
+    }
+}
