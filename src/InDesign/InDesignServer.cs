@@ -8,7 +8,6 @@ namespace InDesign {
     /// The InDesign type library represents the idSpecialCharacters enumeration as a set of integer constants. You can use
     /// the constants below as a convenience in your code as an alternative to manipulating the raw constant values.
     /// </remarks>
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("0eae2841-eabd-4550-bc0b-2c5097031493", "InDesign.idSpecialCharacters")]
     public enum idSpecialCharacters {
         
         /// <remarks/>
@@ -215,7 +214,6 @@ namespace InDesignServer {
     [System.Runtime.InteropServices.GuidAttribute("2AEDEE08-3B9C-43A1-8D17-E51098755F02")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     [System.Reflection.DefaultMemberAttribute("Name")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     public interface Cell {
         
         /// <summary>
@@ -241,7 +239,7 @@ namespace InDesignServer {
             get;
         }
         
-        object Width {
+        dynamic Width {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(2003072872)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -260,7 +258,7 @@ namespace InDesignServer {
         /// This is a VARIANT in both directions, so the getter's result must be type-checked before
         /// it is used as a specific colour object or as a string.
         /// </summary>
-        object FillColor {
+        dynamic FillColor {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(1718379372)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -292,7 +290,7 @@ namespace InDesignServer {
         /// The edge stroke weights and types come as pairs for each of the four sides. Each has its
         /// own DispId, so a wrong id silently reads a different edge.
         /// </summary>
-        object LeftEdgeStrokeWeight {
+        dynamic LeftEdgeStrokeWeight {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(1279421559)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -309,7 +307,7 @@ namespace InDesignServer {
         /// The stroke type is a VARIANT, not an enum. Its run-time type must be inspected before it
         /// is compared with anything.
         /// </summary>
-        object LeftEdgeStrokeType {
+        dynamic LeftEdgeStrokeType {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(1279421555)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -325,7 +323,7 @@ namespace InDesignServer {
         /// <summary>
         /// This is a VARIANT like the left edge weight, so apply the same conversion rule.
         /// </summary>
-        object TopEdgeStrokeWeight {
+        dynamic TopEdgeStrokeWeight {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(1413639287)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -341,7 +339,7 @@ namespace InDesignServer {
         /// <summary>
         /// This is a VARIANT like the left edge type, so check its run-time type first.
         /// </summary>
-        object TopEdgeStrokeType {
+        dynamic TopEdgeStrokeType {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(1413639283)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -357,7 +355,7 @@ namespace InDesignServer {
         /// <summary>
         /// This is a VARIANT weight for the right edge; convert it before doing arithmetic.
         /// </summary>
-        object RightEdgeStrokeWeight {
+        dynamic RightEdgeStrokeWeight {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(1380084855)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -373,7 +371,7 @@ namespace InDesignServer {
         /// <summary>
         /// This is a VARIANT type for the right edge; check its run-time type before comparing it.
         /// </summary>
-        object RightEdgeStrokeType {
+        dynamic RightEdgeStrokeType {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(1380084851)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -389,7 +387,7 @@ namespace InDesignServer {
         /// <summary>
         /// This is a VARIANT weight for the bottom edge; convert it before doing arithmetic.
         /// </summary>
-        object BottomEdgeStrokeWeight {
+        dynamic BottomEdgeStrokeWeight {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(1111649399)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -405,7 +403,7 @@ namespace InDesignServer {
         /// <summary>
         /// This is a VARIANT type for the bottom edge; check its run-time type before comparing it.
         /// </summary>
-        object BottomEdgeStrokeType {
+        dynamic BottomEdgeStrokeType {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(1111649395)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -426,7 +424,6 @@ namespace InDesignServer {
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("32123964-F287-47F8-A447-F291E6C4E2C8")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     public interface Cells : System.Collections.IEnumerable {
         
         /// <summary>
@@ -445,7 +442,7 @@ namespace InDesignServer {
         /// to the server unchanged. Each result comes back as IDispatch and must be cast to the
         /// expected interface.
         /// </summary>
-        object this[[System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)] object Index] {
+        dynamic this[[System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)] object Index] {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(0)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.IDispatch)]
@@ -460,14 +457,13 @@ namespace InDesignServer {
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("EE964064-06C6-11D2-AAC9-00C04FA349C7")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     public interface Character {
         
         /// <summary>
         /// The contents are a VARIANT and may not be a string. Check the run-time type before
         /// casting it to string.
         /// </summary>
-        object Contents {
+        dynamic Contents {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(1885564532)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -490,7 +486,6 @@ namespace InDesignServer {
     [System.Runtime.InteropServices.GuidAttribute("496F0BE5-7834-11D2-AAF0-00C04FA37726")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     [System.Reflection.DefaultMemberAttribute("Name")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     public interface CharacterStyle {
         
         /// <summary>
@@ -520,7 +515,6 @@ namespace InDesignServer {
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("EE964076-06C6-11D2-AAC9-00C04FA349C7")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     public interface Characters : System.Collections.IEnumerable {
         
         /// <summary>
@@ -536,7 +530,7 @@ namespace InDesignServer {
         /// This indexer is the default member, with the same VARIANT index and IDispatch result as
         /// the other collections.
         /// </summary>
-        object this[[System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)] object Index] {
+        dynamic this[[System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)] object Index] {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(0)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.IDispatch)]
@@ -549,7 +543,7 @@ namespace InDesignServer {
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
         [System.Runtime.InteropServices.DispIdAttribute(1718186611)]
         [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.IDispatch)]
-        object FirstItem();
+        dynamic FirstItem();
         
         /// <summary>
         /// This returns IDispatch and needs the same cast as FirstItem.
@@ -557,7 +551,7 @@ namespace InDesignServer {
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
         [System.Runtime.InteropServices.DispIdAttribute(1818325876)]
         [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.IDispatch)]
-        object LastItem();
+        dynamic LastItem();
     }
     
     /// <summary>
@@ -569,7 +563,6 @@ namespace InDesignServer {
     [System.Runtime.InteropServices.GuidAttribute("1A5E8DB4-3443-11D1-803C-0060B03C02E4")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     [System.Reflection.DefaultMemberAttribute("Name")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     public interface Document {
         
         /// <summary>
@@ -648,7 +641,7 @@ namespace InDesignServer {
         /// The zero point is a VARIANT in both directions. Check the run-time type of the value
         /// that comes back before indexing into it.
         /// </summary>
-        object ZeroPoint {
+        dynamic ZeroPoint {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(2053468783)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -705,13 +698,12 @@ namespace InDesignServer {
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("EE964063-06C6-11D2-AAC9-00C04FA349C7")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     public interface DocumentPreference {
         
         /// <summary>
         /// The page height is a VARIANT, so convert it before arithmetic, just as for Cell.Width.
         /// </summary>
-        object PageHeight {
+        dynamic PageHeight {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(1885890420)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -729,7 +721,7 @@ namespace InDesignServer {
         /// <summary>
         /// This is a VARIANT and follows the same conversion rule as PageHeight.
         /// </summary>
-        object PageWidth {
+        dynamic PageWidth {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(1886872692)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -751,7 +743,6 @@ namespace InDesignServer {
     [System.Runtime.InteropServices.GuidAttribute("758A3D29-A294-4E59-AFE8-05F8F4E0F130")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     [System.Reflection.DefaultMemberAttribute("Name")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     public interface Font {
         
         /// <summary>
@@ -784,7 +775,6 @@ namespace InDesignServer {
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("EE964062-06C6-11D2-AAC9-00C04FA349C7")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     public interface Groups : System.Collections.IEnumerable {
         
         /// <summary>
@@ -799,7 +789,7 @@ namespace InDesignServer {
         /// <summary>
         /// This default indexer returns IDispatch, so each element must be cast by the caller.
         /// </summary>
-        object this[[System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)] object Index] {
+        dynamic this[[System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)] object Index] {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(0)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.IDispatch)]
@@ -814,7 +804,6 @@ namespace InDesignServer {
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("EE964069-06C6-11D2-AAC9-00C04FA349C7")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     public interface GuidePreference {
         
         /// <summary>
@@ -843,7 +832,6 @@ namespace InDesignServer {
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("EE96406A-06C6-11D2-AAC9-00C04FA349C7")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     public interface Lines : System.Collections.IEnumerable {
         
         /// <summary>
@@ -858,7 +846,7 @@ namespace InDesignServer {
         /// <summary>
         /// This default indexer takes a VARIANT index and returns IDispatch.
         /// </summary>
-        object this[[System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)] object Index] {
+        dynamic this[[System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Struct)] object Index] {
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
             [System.Runtime.InteropServices.DispIdAttribute(0)]
             [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.IDispatch)]
@@ -874,7 +862,6 @@ namespace InDesignServer {
     [System.Runtime.InteropServices.GuidAttribute("77617589-D3DE-11D1-AAA6-00C04FA349C7")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     [System.Reflection.DefaultMemberAttribute("Name")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     public interface Link {
         
         /// <summary>
@@ -893,7 +880,7 @@ namespace InDesignServer {
         /// The file path of the linked resource
         /// </summary>
         /// <remarks/>
-        object FilePath {
+        dynamic FilePath {
             // This shares its DispId with Document.FilePath but is a VARIANT here, so the result
             // must be type-checked before it is used as a string.
             [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]

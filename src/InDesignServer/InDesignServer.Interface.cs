@@ -6,11 +6,10 @@ using System.Runtime.InteropServices;
 namespace InDesignServer
 {
     /// <summary>
-    /// TypeIdentifier with the fixed Guid lets this embedded interface stand in for the server's
-    /// type library type; the Guid and every DispId must stay as they are, or late-bound calls
-    /// reach a different member or fail at run time.
+    /// The fixed Guid names the server's type library type; the Guid and every DispId must stay
+    /// as they are, or late-bound calls reach a different member or fail at run time.
     /// </summary>
-    [ComImport, Guid("9CDC7984-8607-455F-818E-8BE6F828DEEC"), TypeIdentifier, DefaultMember("Name"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport, Guid("9CDC7984-8607-455F-818E-8BE6F828DEEC"), DefaultMember("Name"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Table
     {
         /// <summary>
@@ -30,13 +29,13 @@ namespace InDesignServer
         /// it straight to double.
         /// </summary>
         [DispId(1751607412)]
-        object Height { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1751607412)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1751607412)] set; }
+        dynamic Height { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1751607412)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1751607412)] set; }
 
         [DispId(1416787827)]
         Rows Rows { [return: MarshalAs(UnmanagedType.Interface)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1416787827)] get; }
 
         [DispId(2003072872)]
-        object Width { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(2003072872)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(2003072872)] set; }
+        dynamic Width { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(2003072872)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(2003072872)] set; }
 
         /// <summary>
         /// Each border edge has a weight and a type pair whose DispIds differ only in the last
@@ -44,35 +43,35 @@ namespace InDesignServer
         /// property with no compile error.
         /// </summary>
         [DispId(1413641079)]
-        object TopBorderStrokeWeight { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1413641079)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1413641079)] set; }
+        dynamic TopBorderStrokeWeight { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1413641079)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1413641079)] set; }
 
         [DispId(1413641075)]
-        object TopBorderStrokeType { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1413641075)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1413641075)] set; }
+        dynamic TopBorderStrokeType { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1413641075)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1413641075)] set; }
 
         [DispId(1279423351)]
-        object LeftBorderStrokeWeight { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1279423351)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1279423351)] set; }
+        dynamic LeftBorderStrokeWeight { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1279423351)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1279423351)] set; }
 
         [DispId(1279423347)]
-        object LeftBorderStrokeType { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1279423347)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1279423347)] set; }
+        dynamic LeftBorderStrokeType { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1279423347)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1279423347)] set; }
 
         [DispId(1111651191)]
-        object BottomBorderStrokeWeight { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1111651191)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1111651191)] set; }
+        dynamic BottomBorderStrokeWeight { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1111651191)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1111651191)] set; }
 
         [DispId(1111651187)]
-        object BottomBorderStrokeType { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1111651187)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1111651187)] set; }
+        dynamic BottomBorderStrokeType { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1111651187)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1111651187)] set; }
 
         [DispId(1380086647)]
-        object RightBorderStrokeWeight { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1380086647)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1380086647)] set; }
+        dynamic RightBorderStrokeWeight { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1380086647)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1380086647)] set; }
 
         [DispId(1380086643)]
-        object RightBorderStrokeType { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1380086643)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1380086643)] set; }
+        dynamic RightBorderStrokeType { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1380086643)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1380086643)] set; }
     }
 
     /// <summary>
     /// Count and the indexer are the only members declared; enumerating with foreach goes through
     /// IEnumerable and yields untyped objects that must be cast to Table.
     /// </summary>
-    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeIdentifier, Guid("FF49C1CA-AF19-458E-AF21-0C3A797E8F89")]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("FF49C1CA-AF19-458E-AF21-0C3A797E8F89")]
     public interface Tables : IEnumerable
     {
         [DispId(1668183141)]
@@ -84,21 +83,21 @@ namespace InDesignServer
         /// without changing the signature.
         /// </summary>
         [DispId(0)]
-        object this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.IDispatch)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0)] get; }
+        dynamic this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.IDispatch)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0)] get; }
     }
 
     /// <summary>
     /// Every property here is passed as a VARIANT, so a text run that spans frames or has no layout
     /// can come back in a form other than a number; check the type before converting.
     /// </summary>
-    [ComImport, Guid("EE96407D-06C6-11D2-AAC9-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeIdentifier]
+    [ComImport, Guid("EE96407D-06C6-11D2-AAC9-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Text
     {
         [DispId(1885564532)]
-        object Contents { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1885564532)] [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1885564532)] set; }
+        dynamic Contents { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1885564532)] [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1885564532)] set; }
 
         [DispId(1883398515)]
-        object Baseline { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883398515)] [return: MarshalAs(UnmanagedType.Struct)] get; }
+        dynamic Baseline { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883398515)] [return: MarshalAs(UnmanagedType.Struct)] get; }
 
         [DispId(1667789427)]
         Characters Characters { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1667789427)] [return: MarshalAs(UnmanagedType.Interface)] get; }
@@ -108,16 +107,16 @@ namespace InDesignServer
         /// callers get an array or object to unwrap, not a typed list.
         /// </summary>
         [DispId(1884584019)]
-        object ParentTextFrames { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1884584019)] get; }
+        dynamic ParentTextFrames { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1884584019)] get; }
 
         [DispId(1883337571)]
-        object Ascent { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883337571)] get; }
+        dynamic Ascent { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883337571)] get; }
 
         [DispId(1883534196)]
-        object Descent { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883534196)] get; }
+        dynamic Descent { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883534196)] get; }
 
         [DispId(1883787110)]
-        object HorizontalOffset { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883787110)] [return: MarshalAs(UnmanagedType.Struct)] get; }
+        dynamic HorizontalOffset { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883787110)] [return: MarshalAs(UnmanagedType.Struct)] get; }
 
         [DispId(1953722995)]
         TextStyleRanges TextStyleRanges { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1953722995)] [return: MarshalAs(UnmanagedType.Interface)] get; }
@@ -133,13 +132,13 @@ namespace InDesignServer
         /// HorizontalOffset and Baseline give the first; together they bound the run.
         /// </summary>
         [DispId(1883588719)]
-        object EndHorizontalOffset { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883588719)] [return: MarshalAs(UnmanagedType.Struct)] get; }
+        dynamic EndHorizontalOffset { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883588719)] [return: MarshalAs(UnmanagedType.Struct)] get; }
 
         [DispId(1883587169)]
-        object EndBaseline { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883587169)] [return: MarshalAs(UnmanagedType.Struct)] get; }
+        dynamic EndBaseline { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883587169)] [return: MarshalAs(UnmanagedType.Struct)] get; }
     }
 
-    [ComImport, Guid("77617580-D3DE-11D1-AAA6-00C04FA349C7"), DefaultMember("Name"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeIdentifier]
+    [ComImport, Guid("77617580-D3DE-11D1-AAA6-00C04FA349C7"), DefaultMember("Name"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface TextFrame
     {
         [DispId(1229201440)]
@@ -149,17 +148,17 @@ namespace InDesignServer
         Page ParentPage { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1348554849)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
-    [ComImport, TypeIdentifier, Guid("77617581-D3DE-11D1-AAA6-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport, Guid("77617581-D3DE-11D1-AAA6-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface TextFrames : IEnumerable
     {
         [DispId(1668183141)]
         int Count { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1668183141)] get; }
 
         [DispId(0)]
-        object this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.PreserveSig), DispId(0)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
+        dynamic this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.PreserveSig), DispId(0)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
     }
 
-    [ComImport, Guid("A3736541-4F5C-11D2-AB07-00C04FA349C7"), TypeIdentifier, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport, Guid("A3736541-4F5C-11D2-AB07-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface TextStyleRange
     {
         /// <summary>
@@ -170,23 +169,23 @@ namespace InDesignServer
         int Index { [DispId(1885955192), MethodImpl(MethodImplOptions.PreserveSig)] get; }
 
         [DispId(1883398515)]
-        object Baseline { [DispId(1883398515), MethodImpl(MethodImplOptions.PreserveSig)] [return: MarshalAs(UnmanagedType.Struct)] get; }
+        dynamic Baseline { [DispId(1883398515), MethodImpl(MethodImplOptions.PreserveSig)] [return: MarshalAs(UnmanagedType.Struct)] get; }
 
         [DispId(1883787110)]
-        object HorizontalOffset { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883787110)] [return: MarshalAs(UnmanagedType.Struct)] get; }
+        dynamic HorizontalOffset { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1883787110)] [return: MarshalAs(UnmanagedType.Struct)] get; }
 
         [DispId(1885564532)]
-        object Contents { [DispId(1885564532), MethodImpl(MethodImplOptions.PreserveSig)] [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1885564532)] set; }
+        dynamic Contents { [DispId(1885564532), MethodImpl(MethodImplOptions.PreserveSig)] [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1885564532)] set; }
 
         /// <summary>
         /// AppliedParagraphStyle and AppliedCharacterStyle are VARIANTs because the server may
         /// return a style object or a name string; both setters take either form.
         /// </summary>
         [DispId(1886548852)]
-        object AppliedParagraphStyle { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1886548852)] [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1886548852)] set; }
+        dynamic AppliedParagraphStyle { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1886548852)] [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1886548852)] set; }
 
         [DispId(1668445044)]
-        object AppliedCharacterStyle { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1668445044)] [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1668445044)] set; }
+        dynamic AppliedCharacterStyle { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1668445044)] [return: MarshalAs(UnmanagedType.Struct)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1668445044)] set; }
 
         /// <summary>
         /// AllGraphics, Tables, TextFrames and Groups are the objects anchored inside this style
@@ -211,23 +210,28 @@ namespace InDesignServer
         Groups Groups { [return: MarshalAs(UnmanagedType.Interface)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1735553139)] get; }
     }
 
-    [ComImport, TypeIdentifier, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("A3736542-4F5C-11D2-AB07-00C04FA349C7")]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("A3736542-4F5C-11D2-AB07-00C04FA349C7")]
     public interface TextStyleRanges : IEnumerable
     {
         [DispId(1668183141)]
         int Count { [DispId(1668183141), MethodImpl(MethodImplOptions.PreserveSig)] get; }
 
         [DispId(0)]
-        object this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.PreserveSig), DispId(0)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
+        dynamic this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.PreserveSig), DispId(0)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
     }
 
     /// <summary>
-    /// DefaultMember("Item") is declared, but only ItemByRange is exposed, so a run of text has to
-    /// be taken by range and not by single index.
+    /// Collection of text ranges: a run of text is taken by range, and the indexer picks one.
     /// </summary>
-    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("EE96407E-06C6-11D2-AAC9-00C04FA349C7"), DefaultMember("Item"), TypeIdentifier]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("EE96407E-06C6-11D2-AAC9-00C04FA349C7")]
     public interface Texts : IEnumerable
     {
+        /// <summary>
+        /// Uses DispId 0 as the default member. Each returned IDispatch needs a cast.
+        /// </summary>
+        [DispId(0)]
+        dynamic this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.IDispatch)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0)] get; }
+
         /// <summary>
         /// From and To are VARIANTs, so each end may be a character index or a text object; the
         /// result is an Objects collection, not a single Text.
@@ -237,7 +241,7 @@ namespace InDesignServer
         Objects ItemByRange([In, MarshalAs(UnmanagedType.Struct)] object From, [In, MarshalAs(UnmanagedType.Struct)] object To);
     }
 
-    [ComImport, Guid("EE964077-06C6-11D2-AAC9-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeIdentifier]
+    [ComImport, Guid("EE964077-06C6-11D2-AAC9-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface ViewPreference
     {
         /// <summary>
@@ -255,20 +259,20 @@ namespace InDesignServer
         idRulerOrigin RulerOrigin { [DispId(1380152432), MethodImpl(MethodImplOptions.PreserveSig)] get; [param: In] [MethodImpl(MethodImplOptions.PreserveSig), DispId(1380152432)] set; }
     }
 
-    [ComImport, Guid("EE964068-06C6-11D2-AAC9-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeIdentifier]
+    [ComImport, Guid("EE964068-06C6-11D2-AAC9-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Words : IEnumerable
     {
         [DispId(1668183141)]
         int Count { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1668183141)] get; }
 
         [DispId(0)]
-        object this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.IDispatch)] [DispId(0), MethodImpl(MethodImplOptions.PreserveSig)] get; }
+        dynamic this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.IDispatch)] [DispId(0), MethodImpl(MethodImplOptions.PreserveSig)] get; }
     }
 
     /// <summary>
     /// DefaultMember("Name") makes the attribute name the default value read by late-bound callers.
     /// </summary>
-    [ComImport, DefaultMember("Name"), Guid("B439E755-2FBF-4D6F-9737-61F455757DF2"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeIdentifier]
+    [ComImport, DefaultMember("Name"), Guid("B439E755-2FBF-4D6F-9737-61F455757DF2"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface XMLAttribute
     {
         /// <summary>
@@ -287,13 +291,77 @@ namespace InDesignServer
         string Name { [return: MarshalAs(UnmanagedType.BStr)] [DispId(0), MethodImpl(MethodImplOptions.PreserveSig)] get; [param: In, MarshalAs(UnmanagedType.BStr)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0)] set; }
     }
 
-    [ComImport, Guid("D7A8B643-E3C2-4157-A0C8-06697AB5D6DC"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeIdentifier]
+    [ComImport, Guid("D7A8B643-E3C2-4157-A0C8-06697AB5D6DC"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface XMLAttributes : IEnumerable
     {
         [DispId(1668183141)]
         int Count { [MethodImpl(MethodImplOptions.PreserveSig), DispId(1668183141)] get; }
 
         [DispId(0)]
-        object this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [DispId(0), MethodImpl(MethodImplOptions.PreserveSig)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
+        dynamic this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [DispId(0), MethodImpl(MethodImplOptions.PreserveSig)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
+    }
+
+    /// <summary>
+    /// The layout server application. Its members are reached late-bound.
+    /// </summary>
+    [ComImport, Guid("CA49FF56-4F43-413D-9E09-0EE4C6DCE3D8"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface Application
+    {
+    }
+
+    /// <summary>
+    /// A rectangle page item. Its members are reached late-bound.
+    /// </summary>
+    [ComImport, Guid("328F58B9-BCEB-41C5-8B53-C4309D6F2070"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface Rectangle
+    {
+    }
+
+    /// <summary>
+    /// An oval page item. Its members are reached late-bound.
+    /// </summary>
+    [ComImport, Guid("851E12CA-CA9A-4A19-ACAF-ACC6A240D351"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface Oval
+    {
+    }
+
+    /// <summary>
+    /// A polygon page item. Its members are reached late-bound.
+    /// </summary>
+    [ComImport, Guid("71DAFE94-5739-4547-B037-0A1F067150F8"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface Polygon
+    {
+    }
+
+    /// <summary>
+    /// A group of page items. Its members are reached late-bound.
+    /// </summary>
+    [ComImport, Guid("461B4E35-8E6B-427D-942E-20C25D0F3649"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface Group
+    {
+    }
+
+    /// <summary>
+    /// Text on a path. Its members are reached late-bound.
+    /// </summary>
+    [ComImport, Guid("F365CE31-AF31-4CA0-8FB4-C5E5C851F7CD"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface TextPath
+    {
+    }
+
+    /// <summary>
+    /// A colour swatch. Its members are reached late-bound.
+    /// </summary>
+    [ComImport, Guid("5B5A7829-C901-459E-B06A-0311E368BD47"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface Color
+    {
+    }
+
+    /// <summary>
+    /// A gradient swatch. Its members are reached late-bound.
+    /// </summary>
+    [ComImport, Guid("E41C5DEE-3A4D-4ED3-B44D-2277812B0B50"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface Gradient
+    {
     }
 }

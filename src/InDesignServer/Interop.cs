@@ -7,11 +7,11 @@ namespace InDesignServer
     using System.Reflection;
 
     /// <summary>
-    /// Only the members shown are declared; TypeIdentifier marks this as an embedded interop type
-    /// matched to the server's interface by this GUID, so the GUID must not change.
+    /// Only the members shown are declared; the interop type is matched to the server's interface
+    /// by this GUID, so the GUID must not change.
     /// </summary>
     [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    [TypeIdentifier(), Guid("88E69192-43A2-11D4-BE38-005004B43E1C")]
+    [Guid("88E69192-43A2-11D4-BE38-005004B43E1C")]
     public interface XMLElement 
     {
         //
@@ -46,7 +46,7 @@ namespace InDesignServer
     /// dispatch interface.
     /// </summary>
     [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    [TypeIdentifier(), Guid("02D7A301-43A3-11D4-BE38-005004B43E1C")]
+    [Guid("02D7A301-43A3-11D4-BE38-005004B43E1C")]
     public interface XMLElements : IEnumerable 
     {
         // Methods:
@@ -58,7 +58,7 @@ namespace InDesignServer
         /// Index is passed as a VARIANT, so either a number or a name may be given; the result
         /// comes back as IDispatch and has to be cast by the caller.
         /// </summary>
-        object this[[In, MarshalAs(UnmanagedType.Struct)] object Index]
+        dynamic this[[In, MarshalAs(UnmanagedType.Struct)] object Index]
         {
             // DispId 0 is the default member, which is how the indexer is reached through
             // IDispatch.
@@ -73,12 +73,12 @@ namespace InDesignServer
     /// DefaultMember names the default property, yet only TagColor is declared here.
     /// </summary>
     [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    [TypeIdentifier(), Guid("1DAF831A-ABD6-4DE7-8ADF-A93FC2319046")]
+    [Guid("1DAF831A-ABD6-4DE7-8ADF-A93FC2319046")]
     [DefaultMember("Name")]
     public interface XMLTag 
     {
         // Property TagColor
-        object TagColor 
+        dynamic TagColor 
         {
             // TagColor is exchanged as a VARIANT, so the getter and setter must keep the same
             // DispId for reading and writing to reach the same property.
@@ -100,7 +100,7 @@ namespace InDesignServer
     /// need to be unique within one interface.
     /// </summary>
     [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    [TypeIdentifier(), Guid("1794DA80-BF48-48CD-BB4A-97AD338D6014")]
+    [Guid("1794DA80-BF48-48CD-BB4A-97AD338D6014")]
     public interface XMLTags : IEnumerable 
     {
         // Methods:
@@ -121,7 +121,7 @@ namespace InDesignServer
         /// As with XMLElements, the index is a VARIANT and the result must be cast to XMLTag by the
         /// caller.
         /// </summary>
-        object this[[In, MarshalAs(UnmanagedType.Struct)] object Index]
+        dynamic this[[In, MarshalAs(UnmanagedType.Struct)] object Index]
         {
             [DispId(0)]
             [return: MarshalAs(UnmanagedType.IDispatch)]
@@ -131,10 +131,8 @@ namespace InDesignServer
     }
 
     /// <summary>
-    /// The enum values are passed to the server as plain ints and must match its numbers exactly;
-    /// the TypeIdentifier scope and name tie this enum to the server's type library.
+    /// The enum values are passed to the server as plain ints and must match its numbers exactly.
     /// </summary>
-    [TypeIdentifier("a1c3f0a2-210d-473b-90ea-4f7e2f981994", "InDesignServer.idJustification")]
     public enum idJustification : int
     {
 
@@ -152,7 +150,6 @@ namespace InDesignServer
         idAwayFromBindingSide = 1633772147,
     }
 
-    [TypeIdentifier("a1c3f0a2-210d-473b-90ea-4f7e2f981994", "InDesignServer.idNestedStyleDelimiters")]
     public enum idNestedStyleDelimiters : int
     {
         /// <summary>
@@ -178,7 +175,6 @@ namespace InDesignServer
         idRepeat = 1380545132,
     }
 
-    [TypeIdentifier("a1c3f0a2-210d-473b-90ea-4f7e2f981994", "InDesignServer.idSpecialCharacters")]
     public enum idSpecialCharacters : int
     {
         /// <summary>
@@ -251,7 +247,6 @@ namespace InDesignServer
         idHebrewSofPasuk = 1397252723,
     }
 
-    [TypeIdentifier("a1c3f0a2-210d-473b-90ea-4f7e2f981994", "InDesignServer.idRulerOrigin")]
     public enum idRulerOrigin : int
     {
         /// <summary>
@@ -262,7 +257,6 @@ namespace InDesignServer
         idSpineOrigin = 1380143984,
     }
 
-    [TypeIdentifier("a1c3f0a2-210d-473b-90ea-4f7e2f981994", "InDesignServer.idUIColors")]
     public enum idUIColors : int
     {
         /// <summary>
@@ -307,7 +301,6 @@ namespace InDesignServer
         idWhite = 1767336052,
     }
 
-    [TypeIdentifier("a1c3f0a2-210d-473b-90ea-4f7e2f981994", "InDesignServer.idVerticalJustification")]
     public enum idVerticalJustification : int
     {
         idTopAlign = 1953460256,
@@ -320,7 +313,6 @@ namespace InDesignServer
         idJustifyAlign = 1785951334,
     }
 
-    [TypeIdentifier("a1c3f0a2-210d-473b-90ea-4f7e2f981994", "InDesignServer.idPosition")]
     public enum idPosition : int
     {
         /// <summary>
@@ -335,7 +327,6 @@ namespace InDesignServer
         idOTDenominator = 1884247140,
     }
 
-    [TypeIdentifier("a1c3f0a2-210d-473b-90ea-4f7e2f981994", "InDesignServer.idCapitalization")]
     public enum idCapitalization : int
     {
         idNormal = 1852797549,
@@ -344,7 +335,6 @@ namespace InDesignServer
         idCapToSmallCap = 1664250723,
     }
 
-    [TypeIdentifier("a1c3f0a2-210d-473b-90ea-4f7e2f981994", "InDesignServer.idMeasurementUnits")]
     public enum idMeasurementUnits : int
     {
         /// <summary>
@@ -368,7 +358,6 @@ namespace InDesignServer
         idAmericanPoints = 1514238068,
     }
 
-    [TypeIdentifier("a1c3f0a2-210d-473b-90ea-4f7e2f981994", "InDesignServer.idContentType")]
     public enum idContentType : int
     {
         /// <summary>

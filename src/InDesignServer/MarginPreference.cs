@@ -8,7 +8,7 @@ namespace InDesignServer
     /// Margin values come back as VARIANTs, not doubles. Callers must convert them before doing
     /// arithmetic, and setters accept whatever VARIANT the server takes.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("EE964073-06C6-11D2-AAC9-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport, Guid("EE964073-06C6-11D2-AAC9-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface MarginPreference
     {
         /// <summary>
@@ -16,18 +16,18 @@ namespace InDesignServer
         /// Top, Bottom, Left and Right would silently return the wrong margin.
         /// </summary>
         [DispId(0x6d617274)]
-        object Top { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d617274)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d617274)] set; }
+        dynamic Top { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d617274)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d617274)] set; }
         [DispId(0x6d617262)]
-        object Bottom { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d617262)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d617262)] set; }
+        dynamic Bottom { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d617262)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d617262)] set; }
         [DispId(0x6d61726c)]
-        object Left { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d61726c)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d61726c)] set; }
+        dynamic Left { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d61726c)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d61726c)] set; }
         [DispId(0x6d617272)]
-        object Right { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d617272)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d617272)] set; }
+        dynamic Right { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d617272)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x6d617272)] set; }
         /// <summary>
         /// Holds several column positions in one VARIANT, so expect an array rather than a single
         /// number.
         /// </summary>
         [DispId(0x63706f73)]
-        object ColumnsPositions { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x63706f73)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x63706f73)] set; }
+        dynamic ColumnsPositions { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x63706f73)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x63706f73)] set; }
     }
 }

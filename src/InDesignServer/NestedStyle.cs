@@ -8,7 +8,7 @@ namespace InDesignServer
     /// A nested style rule inside a paragraph style. It is reached only through the NestedStyles
     /// indexer, which returns an untyped IDispatch.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("9D630202-57E3-4DC6-8400-FA4FF179CA76"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport, Guid("9D630202-57E3-4DC6-8400-FA4FF179CA76"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface NestedStyle
     {
         /// <summary>
@@ -16,9 +16,9 @@ namespace InDesignServer
         /// accepts. Check its type before casting.
         /// </summary>
         [DispId(0x63727374)]
-        object AppliedCharacterStyle { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x63727374)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x63727374)] set; }
+        dynamic AppliedCharacterStyle { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x63727374)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x63727374)] set; }
         [DispId(0x72697465)]
-        object Delimiter { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x72697465)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x72697465)] set; }
+        dynamic Delimiter { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x72697465)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig)] [DispId(0x72697465)] set; }
         /// <summary>
         /// Stored as a plain int, unlike the VARIANT-typed members beside it, so no conversion is
         /// needed.

@@ -9,7 +9,7 @@ namespace InDesignServer
     /// Page of a document. Calls dispatch by DispId, so this declaration lists only the members the
     /// program reads.
     /// </summary>
-    [ComImport, TypeIdentifier, DefaultMember("Name"), Guid("49173ED6-8B86-11D1-8065-0060B03C02E4"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport, DefaultMember("Name"), Guid("49173ED6-8B86-11D1-8065-0060B03C02E4"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Page
     {
         /// <summary>
@@ -25,7 +25,7 @@ namespace InDesignServer
         /// object or some other value.
         /// </summary>
         [DispId(0x706d6173)]
-        object AppliedMaster { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x706d6173)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x706d6173)] set; }
+        dynamic AppliedMaster { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x706d6173)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x706d6173)] set; }
         /// <summary>
         /// Shares its DispId with Story.Id, so the same dispatch identifier serves both types.
         /// </summary>
@@ -36,6 +36,6 @@ namespace InDesignServer
         /// casting.
         /// </summary>
         [DispId(0x70617265)]
-        object Parent { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x70617265)] get; }
+        dynamic Parent { [return: MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x70617265)] get; }
     }
 }

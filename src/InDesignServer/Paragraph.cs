@@ -7,7 +7,7 @@ namespace InDesignServer
     /// <summary>
     /// One paragraph of a story, as returned untyped from the Paragraphs indexer.
     /// </summary>
-    [ComImport, Guid("EE96407B-06C6-11D2-AAC9-00C04FA349C7"), TypeIdentifier, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport, Guid("EE96407B-06C6-11D2-AAC9-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Paragraph
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace InDesignServer
     /// <summary>
     /// Paragraph style. Name uses DispId 0, which matches DefaultMember("Name").
     /// </summary>
-    [ComImport, TypeIdentifier, DefaultMember("Name"), Guid("496F0BE1-7834-11D2-AAF0-00C04FA37726"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport, DefaultMember("Name"), Guid("496F0BE1-7834-11D2-AAF0-00C04FA37726"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface ParagraphStyle
     {
         /// <summary>

@@ -8,13 +8,13 @@ namespace InDesignServer
     /// <summary>
     /// This declaration exposes only the indexer and enumeration for paragraphs.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("EE96407C-06C6-11D2-AAC9-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport, Guid("EE96407C-06C6-11D2-AAC9-00C04FA349C7"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Paragraphs : IEnumerable
     {
         /// <summary>
         /// The returned IDispatch must be cast to Paragraph.
         /// </summary>
         [DispId(0)]
-        object this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.IDispatch)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0)] get; }
+        dynamic this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.IDispatch)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0)] get; }
     }
 }

@@ -8,7 +8,7 @@ namespace InDesignServer
     /// <summary>
     /// Table row. Height is a VARIANT, while VerticalJustification is an enum passed as an integer.
     /// </summary>
-    [ComImport, DefaultMember("Name"), TypeIdentifier, Guid("9FE13A74-A89B-4EF7-B6E1-1DCB6489D026"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport, DefaultMember("Name"), Guid("9FE13A74-A89B-4EF7-B6E1-1DCB6489D026"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Row
     {
         /// <summary>
@@ -16,7 +16,7 @@ namespace InDesignServer
         /// with them.
         /// </summary>
         [DispId(0x68676874)]
-        object Height { [param: In, MarshalAs(UnmanagedType.Struct)] [DispId(0x68676874), MethodImpl(MethodImplOptions.PreserveSig)] set; [return: MarshalAs(UnmanagedType.Struct)] [DispId(0x68676874), MethodImpl(MethodImplOptions.PreserveSig)] get; }
+        dynamic Height { [param: In, MarshalAs(UnmanagedType.Struct)] [DispId(0x68676874), MethodImpl(MethodImplOptions.PreserveSig)] set; [return: MarshalAs(UnmanagedType.Struct)] [DispId(0x68676874), MethodImpl(MethodImplOptions.PreserveSig)] get; }
         /// <summary>
         /// The enum values must match the server's numbering, because only the integer crosses the
         /// interface.

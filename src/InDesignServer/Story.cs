@@ -9,7 +9,7 @@ namespace InDesignServer
     /// A story is text that may span several containers. It exposes contents, graphics and text
     /// ranges.
     /// </summary>
-    [ComImport, Guid("EE96407F-06C6-11D2-AAC9-00C04FA349C7"), TypeIdentifier, DefaultMember("Name"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport, Guid("EE96407F-06C6-11D2-AAC9-00C04FA349C7"), DefaultMember("Name"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Story
     {
         /// <summary>
@@ -17,13 +17,13 @@ namespace InDesignServer
         /// one.
         /// </summary>
         [DispId(0x70636e74)]
-        object Contents { [return: MarshalAs(UnmanagedType.Struct)] [DispId(0x70636e74), MethodImpl(MethodImplOptions.PreserveSig)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x70636e74)] set; }
+        dynamic Contents { [return: MarshalAs(UnmanagedType.Struct)] [DispId(0x70636e74), MethodImpl(MethodImplOptions.PreserveSig)] get; [param: In, MarshalAs(UnmanagedType.Struct)] [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x70636e74)] set; }
         /// <summary>
         /// Returned as a VARIANT rather than a typed collection, so expect an array of frames and
         /// check before casting.
         /// </summary>
         [DispId(0x73746373)]
-        object TextContainers { [return: MarshalAs(UnmanagedType.Struct)] [DispId(0x73746373), MethodImpl(MethodImplOptions.PreserveSig)] get; }
+        dynamic TextContainers { [return: MarshalAs(UnmanagedType.Struct)] [DispId(0x73746373), MethodImpl(MethodImplOptions.PreserveSig)] get; }
         /// <summary>
         /// A typed Objects collection whose items are untyped and need runtime checks.
         /// </summary>

@@ -47,6 +47,49 @@ namespace Indd2xml_API.Server
       DocumentName = documentName;
     }
 
+    public bool AnalyseXml(string inputFileName, string sortFileName, string outputFileName)
+    {
+      styles = new CStyles(_log);
+      if (!styles.OpenStyleDefs(Preferences.UserPreferences.StyleFileName))
+        return false;
+
+      try
+      {
+        var xDocIn = new XmlDocument();
+        xDocIn.Load(inputFileName);
+
+        _pageWidth = Convert.ToDouble(_document.DocumentPreferences.PageWidth);
+        _pageStart = XML.GetAttributeToInt("page", xDocIn.SelectSingleNode("//document/pagination//page"));
+
+        if (!OrderFrameXsl(xDocIn, sortFileName))
+          return false;
+
+        // OrderBloc keeps the ordered document only in sortFileName, so it is read back from there.
+        var xDoc = new XmlDocument();
+        xDoc.Load(sortFileName);
+        var nodeDocument = (XmlElement)xDoc.SelectSingleNode("//document");
+
+        if (!ProcessFrame(nodeDocument, (XmlElement)nodeDocument.SelectSingleNode("./frames")))
+          return false;
+
+        xDoc.Save(outputFileName);
+
+        if (Preferences.UserPreferences.SaveXmlTree)
+          SaveXmlFile(outputFileName);
+      }
+      catch (Exception e)
+      {
+        _log.ErrorException(string.Format("The file {0} has not been analysed: {1}", inputFileName, e.Message), e);
+        return false;
+      }
+      finally
+      {
+        styles.CloseStyleDefs();
+      }
+
+      return true;
+    }
+
     private bool OrderFrameXsl(XmlDocument xDocIn, string sortFileName)
     {
       var settings = new XsltSettings { EnableScript = true };
@@ -563,9 +606,9 @@ namespace Indd2xml_API.Server
                 if (lastNew && _lastNew)
                   lastNew = false;
 
-                // This runs after the previous checks and overrides them. Any objectId not seen
-                // yet, including 0 if 0 was never stored, forces a new article.
-                if (!_melodyArticleId.ContainsKey(objectId))
+                // This runs after the previous checks and overrides them. Any non-zero objectId
+                // not seen yet forces a new article. 0 is never stored, so it must not count.
+                if (!objectId.Equals(0) && !_melodyArticleId.ContainsKey(objectId))
                   lastNew = true;
 
                 bool IsUpdateBottom = false;
@@ -845,7 +888,7 @@ namespace Indd2xml_API.Server
           if (articleListInclude.Count > 0)
             idArticle = articleListInclude.Last().ArticleIndex;
           else
-            idArticle = articleList.OrderBy(a =>
+            idArticle = articleList.OrderByDescending(a =>
             {
               var article = new System.Drawing.Rectangle(Convert.ToInt32(a.Left), Convert.ToInt32(a.Top), Convert.ToInt32(a.Width), Convert.ToInt32(a.Height));
               var intersect = System.Drawing.Rectangle.Intersect(article, imageRect);

@@ -58,7 +58,9 @@ namespace Indd2xml_API.Server
             }
             else
             {
+                // Without the file GetStyleDefs has nothing to read, so this is a failure.
                 this.log.Error("The Xml style file: {0} does not exist", fileStylesName);
+                return false;
             }
 
             return true;

@@ -91,6 +91,90 @@ namespace Indd2xml_API.Server
             return true;
         }
 
+        /// <summary>
+        /// Tags the articles of xmlDocument (the analysed document, or an article for its nested
+        /// articles) into the stories: in each story an article uses, one element tagged tagName
+        /// over the article's range, holding one element per child tag over that child's range.
+        /// </summary>
+        private bool DrawXmlStructure(XmlElement xmlDocument, string tagName, XMLElement root)
+        {
+            try
+            {
+                InDesignServer.XMLTag xmlTagArticle = this.AddXmlTag(tagName, null);
+                foreach (XmlElement xmlArticle in xmlDocument.SelectNodes("./article"))
+                {
+                    int storyId = 0;
+                    bool multiArticle = this.ProcessMultiArticleStory(xmlDocument, xmlArticle, ref storyId);
+
+                    // The article's element in each of its stories, by story id; null when its
+                    // pieces of the story are tagged one by one.
+                    Hashtable xmlElementArticles = new Hashtable();
+                    InDesignServer.XMLElement xmlElementFirst = null;
+                    foreach (XmlElement xmlChild in xmlArticle.ChildNodes)
+                    {
+                        if (xmlChild.Name.Equals("article") || xmlChild.Name.Equals("visuel"))
+                            continue;
+
+                        storyId = Convert.ToInt32(xmlChild.Attributes["storyId"].Value);
+                        InDesignServer.Story story = ((dynamic)this.document).Stories.ItemByID(storyId);
+                        if (!this.arrayStory.ContainsKey(story.Id))
+                            this.arrayStory.Add(story.Id, new CStory(story));
+                        InDesignServer.XMLElement xmlElementStory = ((dynamic)story).AssociatedXMLElement ?? root.XMLElements.Add(this.AddXmlTag("Story", null), story);
+
+                        // Positions in the XML count from 0, the story's Characters from 1.
+                        int startPos = 0;
+                        int endPos = 0;
+                        if (!xmlElementArticles.ContainsKey(storyId))
+                        {
+                            int articleStart = 0;
+                            int articleEnd = 0;
+                            this.ComputeArticleCharacterRange(xmlArticle, storyId, ref articleStart, ref articleEnd);
+
+                            // In a story other articles use too, a range running over one of theirs
+                            // cannot be tagged.
+                            bool overlap = false;
+                            if (multiArticle && this.MultiArticleUsingStory(xmlDocument, storyId))
+                            {
+                                foreach (XmlElement xmlOther in xmlArticle.OwnerDocument.SelectNodes("//article"))
+                                {
+                                    int otherStart = 0;
+                                    int otherEnd = 0;
+                                    if (xmlOther != xmlArticle && this.FindMultiArticleStory(xmlOther, storyId))
+                                    {
+                                        this.ComputeArticleCharacterRange(xmlOther, storyId, ref otherStart, ref otherEnd);
+                                        overlap |= otherStart <= articleEnd && otherEnd >= articleStart;
+                                    }
+                                }
+                            }
+                            xmlElementArticles[storyId] = overlap ? null : this.AddCharacterRangeToXmlStructureBegin(story, xmlElementStory, xmlTagArticle, articleStart + 1, articleEnd + 1);
+                        }
+
+                        this.ComputeCharacterRange(xmlChild, ref startPos, ref endPos);
+                        InDesignServer.XMLElement xmlElementArticle = (InDesignServer.XMLElement)xmlElementArticles[storyId] ?? this.AddCharacterRangeToXmlStructureBegin(story, xmlElementStory, xmlTagArticle, startPos + 1, endPos + 1);
+                        this.AddCharacterRangeToXmlStructure(story, xmlElementArticle, this.AddXmlTag(xmlChild.Name, null), startPos + 1, endPos + 1, 0);
+                        xmlElementFirst = xmlElementFirst ?? xmlElementArticle;
+                    }
+
+                    // A visual's attributes (not its captions) go at the end of the article's
+                    // first element; that text moves what follows it in the story.
+                    foreach (XmlElement xmlVisuel in xmlArticle.SelectNodes("./visuel"))
+                    {
+                        this.DrawMetDataStructure(xmlVisuel.CloneNode(false), xmlElementFirst ?? root);
+                    }
+
+                    // Nested articles are drawn the same way.
+                    if (!this.DrawXmlStructure(xmlArticle, tagName, root))
+                        return false;
+                }
+            }
+            catch (Exception exception)
+            {
+                this.log.ErrorException(string.Format("Could not draw the structure - error: {0}", exception.Message), exception);
+                return false;
+            }
+            return true;
+        }
+
         private void DrawMetDataStructure(XmlNode node, XMLElement root)
         {
             // Each XML node becomes an InDesign element with the same tag name. Each of its
@@ -267,11 +351,12 @@ namespace Indd2xml_API.Server
                     tmpId = Convert.ToInt32(xmlStoryUtility.Attributes["storyId"].Value);
                     if (tmpId.Equals(storyId))
                     {
-                        if (xmlStoryUtility.Name.Equals("table"))
+                        if (xmlStoryUtility.Name.Equals("TABLE"))
                         {
-                            // A table takes a one-character range at its indexTr position, for
-                            // example indexTr 7 gives 7..8. It only widens the range the caller
-                            // passed in, so the caller's starting values matter.
+                            // A table (the analysis writes it as TABLE) takes a one-character
+                            // range at its indexTr position, for example indexTr 7 gives 7..8. It
+                            // only widens the range the caller passed in, so the caller's starting
+                            // values matter.
                             tmpStart = Convert.ToInt32(xmlStoryUtility.Attributes["indexTr"].Value);
                             tmpEnd = tmpStart + 1;
                             if (tmpStart < startPos)
@@ -334,7 +419,7 @@ namespace Indd2xml_API.Server
 
             bool boolFirstStart = false;
 
-            if (xmlTag.Name.Equals("visuel") || xmlTag.Name.Equals("table"))
+            if (xmlTag.Name.Equals("visuel") || xmlTag.Name.Equals("TABLE"))
             {
                 // An image or a table covers one character at its index: index 12 gives 12..13.
                 startPos = Convert.ToInt32(xmlTag.Attributes["index"].Value);

@@ -6,10 +6,8 @@ using InDesignServer;
 
 namespace Indd2xml_API.Server
 {
-    public class ExtractContent
+    public partial class ExtractContent
     {
-        private NLog.Logger log;
-
         /// <summary>
         /// Writes the paragraph's style attributes. previousBL and previousEBL carry the last
         /// written baselines from one call to the next, so a paragraph whose positions cannot be
@@ -41,7 +39,7 @@ namespace Indd2xml_API.Server
                 try
                 {
                     // InDesign collections are 1-based, so Characters[1] is the first character.
-                    baseLine = Convert.ToInt32(style.Characters[1].BaseLine).ToString();
+                    baseLine = Convert.ToInt32(style.Characters[1].Baseline).ToString();
                 }
                 catch (Exception ex)
                 {

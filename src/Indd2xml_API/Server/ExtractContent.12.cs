@@ -228,6 +228,37 @@ namespace Indd2xml_API.Server
                 xmlWriter.WriteEndElement();
             }
         }
+
+        /// <summary>
+        /// Writes a "position" element inside the open characters element (its contents are
+        /// already written, so attributes can no longer go on it): the box of the characters start
+        /// to start + length - 1 of the range (1-based), from the first baseline less the ascent
+        /// down to the last baseline plus the descent.
+        /// </summary>
+        private void GetCharactersPosition(XmlWriter xmlWriter, dynamic range, int start, int length)
+        {
+            double left, top, right, bottom;
+            try
+            {
+                Text text = range.Texts.ItemByRange(range.Characters[start], range.Characters[start + length - 1])[1];
+                left = text.HorizontalOffset;
+                top = text.Baseline - text.Ascent;
+                right = text.EndHorizontalOffset;
+                bottom = text.EndBaseline + text.Descent;
+            }
+            catch (Exception ex)
+            {
+                // Text that is not laid out, such as overset text, has no position.
+                log.WarnException("Unable to get the position of the characters", ex);
+                return;
+            }
+            xmlWriter.WriteStartElement("position");
+            xmlWriter.WriteAttributeString("left", Convert.ToInt32(left).ToString());
+            xmlWriter.WriteAttributeString("top", Convert.ToInt32(top).ToString());
+            xmlWriter.WriteAttributeString("right", Convert.ToInt32(right).ToString());
+            xmlWriter.WriteAttributeString("bottom", Convert.ToInt32(bottom).ToString());
+            xmlWriter.WriteEndElement();
+        }
         #endregion
     }
 }

@@ -1,12 +1,7 @@
-using IXVEZO_Library.Server.Helpers;
-using Indd2xml_API.Server.XML;
 using InDesignServer;
 using NLog;
 using System.Xml;
 using System.Xml.Serialization;
-using static Indd2xml_API.Server.XML.XmlHelper;
-using Message = Indd2xml_API.Server.XML.Message;
-using Point = IXVEZO_Library.Server.Model.InDesign.Point;
 
 namespace Indd2xml_API.Server
 {

@@ -1,11 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Xml;
-using IXVEZO_LOGGER;
-using DocumentServices.Server.common;
-using DocumentServices.Server.common.logger;
 using InDesignServer;
-using XMLSchema;
 
 
 namespace Indd2xml_API.Server

@@ -6,13 +6,14 @@ using Exception = System.Exception;
 using Int16 = System.Int16;
 using Int32 = System.Int32;
 
-using InDesign = InDesignServer;
 
 
 using NLog;
 
 namespace Indd2xml_API.Server
 {
+    using InDesign = InDesignServer;
+
     public partial class ExtractContent {
         /// <summary>
         /// Writes eight attributes for the cell's four edges in the order top, left, bottom, right,

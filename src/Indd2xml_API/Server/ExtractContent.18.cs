@@ -2,7 +2,6 @@ using System;
 using NLog;
 using System.Collections.Concurrent;
 
-using ErrorsAndMessages;
 using Indd2xml_PlugIn;
 using InDesignServer;
 

@@ -136,6 +136,31 @@ namespace Indd2xml_API.Server
 			return null;
 		}
 
+		/// <summary>
+		/// Exports a picture of the table when CreatePictureOfTable is set and returns its file
+		/// name; otherwise returns null.
+		/// </summary>
+		private string ExportTable(Table table, dynamic character)
+		{
+			if (!this.Preferences.UserPreferences.CreatePictureOfTable)
+			{
+				return null;
+			}
+			var jpegFileName = GetExportFileName(table.Id.ToString(), true) + ".jpg";
+			var exportParameter = new Export
+			{
+				ExportColor = this.Preferences.UserPreferences.Colour,
+				ExportFormat = Export.ExportFormats.ProgressiveEncoding,
+				ExportQuality = this.Preferences.UserPreferences.Quality,
+				ExportRange = Export.ExportRanges.ExportAll,
+				ExportResolution = this.Preferences.UserPreferences.Resolution,
+				ExportSpread = true
+			};
+
+			InddManager.ExportItem(document, table, jpegFileName, InddManager.idExport.idJpeg, exportParameter: exportParameter);
+			return jpegFileName;
+		}
+
 		private string GetExportFileName(string id, bool table = false)
 		{
 			var fileName = GetExportFolderName(this.Preferences, this.document, this.DocumentName);
@@ -150,7 +175,7 @@ namespace Indd2xml_API.Server
 			return fileName;
 		}
 
-		public static string GetExportFolderName(Preferences preferences, InDesignServer.Document document, string documentName = null)
+		public static string GetExportFolderName(Preferences preferences, InDesignServer.Document document = null, string documentName = null)
 		{
 			var folderName = preferences.UserPreferences.ExportFolder;
 			if (document != null)
@@ -195,6 +220,14 @@ namespace Indd2xml_API.Server
 			var pageOffset = Convert.ToInt32(Math.Truncate(left / this.pageWidth));
 			var pageIndex = 1 + pageOffset;
 			return pageIndex;
+		}
+
+		/// <summary>
+		/// The number of the item's parent page, read from the page's name.
+		/// </summary>
+		private int GetPageNumber(dynamic item)
+		{
+			return Convert.ToInt32(item.ParentPage.Name);
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using PlugInCore;
 using IXVEZO_Library.Server;
 using System;
 using System.Xml;

@@ -30,7 +30,7 @@ namespace Indd2xml_API.Server
                     // frame's top edge is used instead.
                     try
                     {
-                        num = obj2.EndBaseLine - obj2.Ascent;
+                        num = obj2.EndBaseline - obj2.Ascent;
                     }
                     catch
                     {

@@ -2,7 +2,6 @@ namespace Indd2xml_API.Server
 {
     using IXVEZO_Library;
     using IXVEZO_Library.Server;
-    using IXVEZO_Library.Server.Base;
     using InDesignServer;
     using System;
     using System.Runtime.CompilerServices;

@@ -157,5 +157,101 @@ namespace Indd2xml_API.Server
 
             xmlWriter.WriteEndElement();
         }
+
+        /// <summary>
+        /// Writes the basic XML: a "document" root holding the pagination (one "spread" per spread,
+        /// one "page" per page), then the frames. Returns false, after logging, when the file
+        /// cannot be written out.
+        /// </summary>
+        public bool CreateXml(string fileName)
+        {
+            storyTreated = new ArrayList();
+            try
+            {
+                pageWidth = Convert.ToDouble(document.DocumentPreferences.PageWidth);
+                pageStart = Convert.ToInt32(document.Pages.FirstItem().Name);
+                using (XmlWriter xmlWriter = XmlWriter.Create(fileName, new XmlWriterSettings { Indent = true }))
+                {
+                    xmlWriter.WriteStartElement("document");
+                    xmlWriter.WriteStartElement("pagination");
+                    var spreads = document.Spreads;
+                    int count = spreads.Count;
+                    // InDesign collections are 1-based.
+                    for (int i = 1; i <= count; i++)
+                    {
+                        dynamic spread = spreads[i];
+                        xmlWriter.WriteStartElement("spread");
+                        xmlWriter.WriteAttributeString("index", spread.Index.ToString());
+                        dynamic pages = spread.Pages;
+                        int pageCount = pages.Count;
+                        for (int j = 1; j <= pageCount; j++)
+                        {
+                            dynamic page = pages[j];
+                            // The master items become the page's own items here, so EnumAllItems
+                            // extracts them with the page. j - 1 is the page's place in its spread.
+                            if (Preferences.UserPreferences.ExportMasterInformation && !OverRideFromMaster(page, j - 1, xmlWriter))
+                                log.Warn(String.Concat("Could not override the master items of page ", page.Name));
+                            xmlWriter.WriteStartElement("page");
+                            xmlWriter.WriteAttributeString("page", Convert.ToInt32(page.Name).ToString());
+                            xmlWriter.WriteEndElement();
+                        }
+                        xmlWriter.WriteEndElement();
+                    }
+                    xmlWriter.WriteEndElement();
+
+                    EnumAllItems(xmlWriter);
+                    xmlWriter.WriteEndElement();
+                }
+            }
+            catch (Exception e)
+            {
+                log.ErrorException(String.Format("Could not write the xml file {0}: {1}", fileName, e.Message), e);
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Writes the frame's story once, however many frames it runs through: a "story" element
+        /// with its text frames and paragraphs, then, beside it in "frames" where the reader looks
+        /// for them, the images of the graphics anchored in it.
+        /// </summary>
+        private void AddStoryFromTextFrame(XmlWriter xmlWriter, dynamic textFrame)
+        {
+            InDesignServer.Story story = textFrame.ParentStory;
+            if (storyTreated.Contains(story.Id))
+                return;
+            storyTreated.Add(story.Id);
+
+            // The story takes the page and spread of its first frame on a page. A container that
+            // is not a TextFrame is text on a path, placed by its parent.
+            dynamic frame = null;
+            dynamic containers = story.TextContainers;
+            int count = containers.Count;
+            for (int i = 1; i <= count; i++)
+            {
+                dynamic tf = containers[i];
+                if (!(tf is InDesignServer.TextFrame))
+                    tf = tf.Parent;
+                if (tf.ParentPage != null)
+                {
+                    frame = tf;
+                    break;
+                }
+            }
+
+            xmlWriter.WriteStartElement("story");
+            xmlWriter.WriteAttributeString("id", story.Id.ToString());
+            xmlWriter.WriteAttributeString("index", story.Index.ToString());
+            xmlWriter.WriteAttributeString("page", GetPageNumber(frame).ToString());
+            xmlWriter.WriteAttributeString("spreadIndex", frame.ParentPage.Parent.Index.ToString());
+            AddTextFrames(xmlWriter, story);
+            AddParagraphContents(xmlWriter, story, story.Id.ToString());
+            xmlWriter.WriteEndElement();
+
+            if (story.AllGraphics.Count > 0)
+                AddImageFromTextFrame(xmlWriter, story);
+        }
     }
 }

@@ -337,7 +337,7 @@ namespace Indd2xml_API.Server
                     {
                         // The interface is matched by name and then by full name, so a type that
                         // implements a different interface also called IPlugIn is skipped.
-                        if (type.IsClass && type.GetInterface("IPlugIn") != null && type.GetInterface("IPlugIn").FullName == "Indd2xml_PlugIn.IPlugIn")
+                        if (type.IsClass && type.GetInterface("IPlugIn") != null && type.GetInterface("IPlugIn").FullName == "Indd2xml_PlugIn.Server.IPlugIn")
                         {
                             // The key is the file name alone, so one entry per file. A second
                             // matching class in the same file makes Add throw on the duplicate
