@@ -114,30 +114,21 @@ namespace IXVEZO_Library.Server
         /// Exports the item to fileName in the given format, with the parameters set on the
         /// server's JPEG export preferences first.
         /// </summary>
-        /// <returns>False when the server could not export the item.</returns>
-        public static bool ExportItem(InDesignServer.Document document, dynamic item, string fileName, idExport format, Export exportParameter = null)
+        public static void ExportItem(InDesignServer.Document document, dynamic item, string fileName, idExport format, Export exportParameter = null)
         {
-            try
+            if (exportParameter != null)
             {
-                if (exportParameter != null)
-                {
-                    dynamic application = ((dynamic)document).Parent;
-                    dynamic preferences = application.JPEGExportPreferences;
-                    preferences.JPEGQuality = (int)exportParameter.ExportQuality;
-                    preferences.JPEGRenderingStyle = (int)exportParameter.ExportFormat;
-                    preferences.JPEGExportRange = (int)exportParameter.ExportRange;
-                    preferences.ExportingSpread = exportParameter.ExportSpread;
-                    preferences.ExportResolution = exportParameter.ExportResolution;
-                    preferences.JPEGColorSpace = (int)exportParameter.ExportColor;
-                }
+                dynamic application = ((dynamic)document).Parent;
+                dynamic preferences = application.JPEGExportPreferences;
+                preferences.JPEGQuality = (int)exportParameter.ExportQuality;
+                preferences.JPEGRenderingStyle = (int)exportParameter.ExportFormat;
+                preferences.JPEGExportRange = (int)exportParameter.ExportRange;
+                preferences.ExportingSpread = exportParameter.ExportSpread;
+                preferences.ExportResolution = exportParameter.ExportResolution;
+                preferences.JPEGColorSpace = (int)exportParameter.ExportColor;
+            }
 
-                item.ExportFile((int)format, fileName);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            item.ExportFile((int)format, fileName);
         }
     }
 }
