@@ -9,11 +9,11 @@ namespace Indd2xml_API.Server.Tests
     public class AnalysisTests
     {
         // Two stories side by side at the top of the page, each a title and its text.
-        private const string TwoArticles = @"
+        internal const string TwoArticles = @"
     <textFrame bounds='50,36,300,290' story='premier'/>
     <textFrame bounds='50,305,300,559' story='second'/>";
 
-        private const string TwoStories = @"
+        internal const string TwoStories = @"
   <story name='premier'><p style='Titre'>Premier titre</p><p style='Texte'>Premier texte</p></story>
   <story name='second'><p style='Titre'>Second titre</p><p style='Texte'>Second texte</p></story>";
 

@@ -35,13 +35,7 @@ namespace Indd2xml_API.Server.Tests
         public void DrawStructureTagsEachArticleAndItsParts()
         {
             using (var t = new TestFolder())
-            using (var indd = t.Open(t.Document(@"
-  <spread><page>
-    <textFrame bounds='50,36,300,290' story='premier'/>
-    <textFrame bounds='50,305,300,559' story='second'/>
-  </page></spread>
-  <story name='premier'><p style='Titre'>Premier titre</p><p style='Texte'>Premier texte</p></story>
-  <story name='second'><p style='Titre'>Second titre</p><p style='Texte'>Second texte</p></story>")))
+            using (var indd = t.Open(t.Document("<spread><page>" + AnalysisTests.TwoArticles + "</page></spread>" + AnalysisTests.TwoStories)))
             {
                 t.Analyse(indd);
                 indd.DrawStructure(t.File("articles.xml"));

@@ -111,15 +111,7 @@ namespace Indd2xml_API.Server
 				if ((this.Preferences.UserPreferences.ExportFormat & 1) == 1)
 				{
 					var jpegFileName = fileName + ".jpg";
-					var exportParameter = new Export
-					{
-						ExportColor = this.Preferences.UserPreferences.Colour,
-						ExportFormat = Export.ExportFormats.ProgressiveEncoding,
-						ExportQuality = this.Preferences.UserPreferences.Quality,
-						ExportRange = Export.ExportRanges.ExportAll,
-						ExportResolution = this.Preferences.UserPreferences.Resolution,
-						ExportSpread = true
-					};
+					var exportParameter = GetExportParameter();
 
 					InddManager.ExportItem(document, graphic, jpegFileName, InddManager.idExport.idJpeg, exportParameter: exportParameter);
 
@@ -147,7 +139,16 @@ namespace Indd2xml_API.Server
 				return null;
 			}
 			var jpegFileName = GetExportFileName(table.Id.ToString(), true) + ".jpg";
-			var exportParameter = new Export
+			InddManager.ExportItem(document, table, jpegFileName, InddManager.idExport.idJpeg, exportParameter: GetExportParameter());
+			return jpegFileName;
+		}
+
+		/// <summary>
+		/// The JPEG export parameters of thumbnails and table pictures, from the user's settings.
+		/// </summary>
+		private Export GetExportParameter()
+		{
+			return new Export
 			{
 				ExportColor = this.Preferences.UserPreferences.Colour,
 				ExportFormat = Export.ExportFormats.ProgressiveEncoding,
@@ -156,9 +157,6 @@ namespace Indd2xml_API.Server
 				ExportResolution = this.Preferences.UserPreferences.Resolution,
 				ExportSpread = true
 			};
-
-			InddManager.ExportItem(document, table, jpegFileName, InddManager.idExport.idJpeg, exportParameter: exportParameter);
-			return jpegFileName;
 		}
 
 		private string GetExportFileName(string id, bool table = false)
