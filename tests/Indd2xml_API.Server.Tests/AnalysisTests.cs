@@ -121,6 +121,20 @@ namespace Indd2xml_API.Server.Tests
         }
 
         [Fact]
+        public void TextOnAPathIsGroupedIntoAnArticle()
+        {
+            using (var t = new TestFolder())
+            using (var indd = t.Open(t.Document("<spread><page>" + TwoArticles + @"
+    <oval bounds='320,36,480,196'><textPath story='slogan'/></oval>
+  </page></spread>" + TwoStories + @"
+  <story name='slogan'><p style='Titre'>Un slogan</p></story>")))
+            {
+                XmlDocument xml = t.Analyse(indd);
+                Assert.Equal("Un slogan", Text(Article(xml, "Un slogan").SelectSingleNode("TITRE")));
+            }
+        }
+
+        [Fact]
         public void AnalyseBasicXmlFailsWithoutItsFiles()
         {
             using (var t = new TestFolder())

@@ -170,6 +170,34 @@ namespace Indd2xml_API.Server.Tests
         }
 
         [Fact]
+        public void AMissingOrUnsetExportFolderLeavesTheExtractionWorking()
+        {
+            using (var t = new TestFolder())
+            {
+                var user = t.Preferences.UserPreferences;
+                user.ExportFolder = t.File("not-made");
+                user.CreateThumbnail = true;
+                user.ExportFormat = 1;
+                string file = t.Document("<spread><page><rectangle bounds='50,36,150,136' image='photo.jpg'/></page></spread>");
+                using (var indd = t.Open(file))
+                {
+                    Assert.True(indd.CreateBasicXml(t.File("basic.xml")));
+                    string exported = TestFolder.Load(t.File("basic.xml")).SelectSingleNode("//image/@exportSrc").Value;
+                    Assert.True(File.Exists(Path.Combine(t.Path, "document.xml_files", Path.GetFileName(exported) + ".jpg")));
+                }
+
+                user.ExportFolder = null;
+                using (var indd = t.Open(file))
+                {
+                    Assert.True(indd.CreateBasicXml(t.File("basic.xml")));
+                    XmlNode image = TestFolder.Load(t.File("basic.xml")).SelectSingleNode("//image");
+                    Assert.Equal("photo.jpg", image.Attributes["src"].Value);
+                    Assert.Equal(string.Empty, image.Attributes["exportSrc"].Value);
+                }
+            }
+        }
+
+        [Fact]
         public void APlugInCanRefuseAVisual()
         {
             using (var t = new TestFolder())

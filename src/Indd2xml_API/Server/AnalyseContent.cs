@@ -192,7 +192,8 @@ namespace Indd2xml_API.Server
         {
           var left = Convert.ToInt32(childTextFrame.Attributes["left"].Value);
           var right = Convert.ToInt32(childTextFrame.Attributes["right"].Value);
-          var topText = Convert.ToInt32(childTextFrame.Attributes["topText"].Value);
+          // Text on a path has no topText: its frame counts from its top.
+          var topText = Convert.ToInt32((childTextFrame.Attributes["topText"] ?? childTextFrame.Attributes["top"]).Value);
           var bottom = Convert.ToInt32(childTextFrame.Attributes["bottom"].Value);
           if (!firstColumn)
           {

@@ -99,7 +99,7 @@ namespace Indd2xml_API.Server
 		/// </summary>
 		private string ExportPicture(dynamic graphic, object pageItem)
 		{
-			if (!this.Preferences.UserPreferences.ExportFolder.Equals(string.Empty))
+			if (!string.IsNullOrEmpty(this.Preferences.UserPreferences.ExportFolder))
 			{
 				if (!this.Preferences.UserPreferences.CreateThumbnail)
 				{
@@ -178,11 +178,11 @@ namespace Indd2xml_API.Server
 			var folderName = preferences.UserPreferences.ExportFolder;
 			if (document != null)
 			{
-				// With no usable export folder, the document's full name is used as the base path
-				// instead.
+				// With no usable export folder, the folder holding the document is used as the base
+				// path instead.
 				if (string.IsNullOrEmpty(folderName) || !Directory.Exists(folderName))
 				{
-					folderName = document.FullName;
+					folderName = document.FilePath;
 				}
 			}
 			// An unsaved document takes its folder name from documentName when given, since its
