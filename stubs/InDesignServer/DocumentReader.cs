@@ -10,6 +10,7 @@
 //                                                              units), guides locked
 //   <color name="Rouge" cmyk="0,100,100,0"/>                   swatches besides None, Paper,
 //   <color name="Ciel" rgb="120,180,255"/>                     Black and Registration
+//   <gradient name="Degrade" stops="Rouge,Ciel"/>              a gradient of colour swatches
 //   <charStyle name="Gras" fontStyle="Bold"/>                  character attributes (below)
 //   <paraStyle name="Texte" justification="LeftJustified" dropCapLines="2" dropCapCharacters="1"
 //              font="Minion Pro" fontStyle="Regular" size="10">   + character attributes
@@ -103,6 +104,8 @@ namespace InDesignServer.Stub
 
             foreach (var e in Children(root, "color"))
                 swatches[e.GetAttribute("name")] = new ColorSwatch(e.GetAttribute("name"), Nums(e, "cmyk") ?? Nums(e, "rgb"));
+            foreach (var e in Children(root, "gradient"))
+                swatches[e.GetAttribute("name")] = new GradientSwatch(e.GetAttribute("name"), Array.ConvertAll(e.GetAttribute("stops").Split(','), s => (ColorSwatch)swatches[s]));
             foreach (var e in Children(root, "charStyle"))
                 charStyles[e.GetAttribute("name")] = CharAttributes(e, e.GetAttribute("name"));
             foreach (var e in Children(root, "paraStyle"))

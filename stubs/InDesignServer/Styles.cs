@@ -28,6 +28,22 @@ namespace InDesignServer.Stub
         public object[] ColorValue => Array.ConvertAll(Values, v => (object)v);
     }
 
+    // A gradient swatch: the colour swatches of its stops, in order.
+    public class GradientSwatch : Swatch, Gradient
+    {
+        public GradientSwatch(string name, ColorSwatch[] stops) : base(name)
+        {
+            GradientStops = new Coll(Array.ConvertAll(stops, s => new GradientStop { StopColor = s }));
+        }
+
+        public Coll GradientStops { get; }
+    }
+
+    public class GradientStop
+    {
+        public ColorSwatch StopColor { get; set; }
+    }
+
     public class FontNode : Font
     {
         public FontNode(string family, string style)

@@ -145,7 +145,7 @@ namespace Indd2xml_API.Server.Tests
                 Assert.False(indd.AnalyseBasicXml(t.File("missing.xml"), t.File("sort.xml"), t.File("articles.xml")));
                 t.Preferences.UserPreferences.StyleFileName = t.File("missing-styles.xml");
                 Assert.False(indd.AnalyseBasicXml(t.File("basic.xml"), t.File("sort.xml"), t.File("articles.xml")));
-                Assert.False(File.Exists(t.File("articles.xml")));
+                Assert.False(File.Exists(t.File("sort.xml")) || File.Exists(t.File("articles.xml")));
             }
         }
     }

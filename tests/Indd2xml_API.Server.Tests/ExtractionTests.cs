@@ -56,11 +56,26 @@ namespace Indd2xml_API.Server.Tests
   <paraStyle name='Chaine' size='10'><nested charStyle='Gras' delimiter=':' repetition='1' inclusive='true'/></paraStyle>
   <paraStyle name='Compte' size='10'><nested charStyle='Gras' delimiter='AnyCharacter' repetition='3' inclusive='true'/></paraStyle>
   <paraStyle name='Marque' size='10'><nested charStyle='Gras' delimiter='EndNestedStyle' repetition='1'/></paraStyle>
+  <charStyle name='Ital' fontStyle='Italic'/>
+  <paraStyle name='Suite' size='10'>
+    <nested charStyle='Gras' delimiter=':' repetition='1' inclusive='true'/>
+    <nested charStyle='Ital' delimiter='AnyCharacter' repetition='4' inclusive='true'/>
+  </paraStyle>
+  <paraStyle name='Mot' size='10'><nested charStyle='Gras' delimiter='AnyWord' repetition='1' inclusive='true'/></paraStyle>
+  <paraStyle name='Avant' size='10'><nested charStyle='Gras' delimiter=':' repetition='1' inclusive='false'/></paraStyle>
+  <paraStyle name='Repete' size='10'>
+    <nested charStyle='Gras' delimiter='Sentence' repetition='1'/>
+    <nested charStyle='Ital' delimiter='Repeat' repetition='1'/>
+  </paraStyle>
   <spread><page><textFrame bounds='50,36,400,500' story='s'/></page></spread>
   <story name='s'>
     <p style='Chaine'>Brest: la suite</p>
     <p style='Compte'>Abcdef</p>
     <p style='Marque'>Avant<special name='EndNestedStyle'/>apres</p>
+    <p style='Suite'>Brest: la suite</p>
+    <p style='Mot'>Bonjour</p>
+    <p style='Avant'>:suite</p>
+    <p style='Repete'>Une phrase. Deux</p>
   </story>");
                 using (var indd = t.Open(file))
                 {
@@ -70,6 +85,14 @@ namespace Indd2xml_API.Server.Tests
                     Assert.Equal(" la suite", Contents(paragraphs[0].SelectSingleNode("characters[not(@charStyle='Gras')]")));
                     Assert.Equal("Abc", Contents(paragraphs[1].SelectSingleNode("characters[@charStyle='Gras']")));
                     Assert.Equal("Avant", Contents(paragraphs[2].SelectSingleNode("characters[@charStyle='Gras']")));
+                    // A count that starts after an earlier style, a single word, a style that ends
+                    // before its first character, and a repeat of a style that covers nothing.
+                    Assert.Equal(" la ", Contents(paragraphs[3].SelectSingleNode("characters[@charStyle='Ital']")));
+                    Assert.Equal("[None]", paragraphs[3].SelectSingleNode("characters[contents='suite']/@charStyle").Value);
+                    Assert.Equal("Bonjour", Contents(paragraphs[4].SelectSingleNode("characters[@charStyle='Gras']")));
+                    Assert.Null(paragraphs[5].SelectSingleNode("characters[@charStyle='Gras']"));
+                    Assert.Equal(":suite", Contents(paragraphs[5]));
+                    Assert.Equal("Une phrase. Deux", Contents(paragraphs[6]));
                 }
             }
         }
@@ -221,12 +244,15 @@ namespace Indd2xml_API.Server.Tests
             using (var t = new TestFolder())
             using (var indd = t.Open(t.Document(@"
   <spread><page><textFrame bounds='50,36,400,500' story='s'/></page></spread>
-  <story name='s'><p style='Texte'><r color='Rouge'>cmyk</r> <r color='Ciel'>rgb</r></p></story>")))
+  <gradient name='Degrade' stops='Rouge,Ciel,Black'/>
+  <spread><page><textFrame bounds='50,36,400,500' story='s'/></page></spread>
+  <story name='s'><p style='Texte'><r color='Rouge'>cmyk</r> <r color='Ciel'>rgb</r> <r color='Degrade'>trois</r></p></story>")))
             {
                 XmlDocument xml = t.Extract(indd);
 
                 Assert.Equal("#FF0000", xml.SelectSingleNode("//characters[@textColorName='Rouge']/@textColor").Value);
                 Assert.Equal("#3366FF", xml.SelectSingleNode("//characters[@textColorName='Ciel']/@textColor").Value);
+                Assert.Equal("#FF0000;#3366FF;#000000", xml.SelectSingleNode("//characters[@textColorName='Degrade']/@textColor").Value);
             }
         }
 

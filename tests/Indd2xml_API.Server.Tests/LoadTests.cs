@@ -30,7 +30,7 @@ namespace Indd2xml_API.Server.Tests
         }
 
         [Fact]
-        public void LoadIndesignFileOpensCopiesAndMissingFilesAsBefore()
+        public void LoadIndesignFileOpensCopiesAndRefusesMissingFiles()
         {
             using (var t = new TestFolder())
             {
@@ -49,10 +49,10 @@ namespace Indd2xml_API.Server.Tests
                     Assert.Equal("document.xml", (string)((dynamic)indd.CurrentDocument).Name);
                 }
 
-                // A file that does not exist loads nothing, yet the call still reports success.
+                // A file that does not exist loads nothing.
                 using (var indd = new Indd(t.Preferences, TestFolder.Log, TestFolder.StandIn))
                 {
-                    Assert.True(indd.LoadIndesignFile(t.File("missing.xml")));
+                    Assert.False(indd.LoadIndesignFile(t.File("missing.xml")));
                     Assert.Null(indd.CurrentDocument);
                 }
             }

@@ -188,9 +188,8 @@ namespace Indd2xml_API.Server
                 rootElement.XMLElements.Add(attribute.Name, attribute.Value);
             }
 
-            // Iterating as XmlElement assumes every child is an element. Text or comment nodes
-            // would fail the cast.
-            foreach (XmlElement xmlChildNode in node.ChildNodes)
+            // Only child elements are drawn; text and comment nodes are not.
+            foreach (XmlElement xmlChildNode in node.SelectNodes("*"))
             {
                 this.DrawMetDataStructure(xmlChildNode, rootElement);
             }

@@ -21,9 +21,9 @@ namespace Indd2xml_API.Server
 				xmlWriter.WriteAttributeString("textColorName", font.Color);
 				if (font.ColorValue != null)
 				{
-					// A two-element colour value is read as a pair of colour arrays, giving
-					// "hex1;hex2"; any other length is converted as one colour.
-					if (font.ColorValue.Length == 2)
+					// A gradient's value is an array of its stops' colour arrays, giving
+					// "hex1;hex2;..."; a colour's value is converted as one colour.
+					if (font.ColorValue.FirstOrDefault() is object[])
 					{
 						var textColor = string.Empty;
 						for (int i = 0; i < font.ColorValue.Length; i++)

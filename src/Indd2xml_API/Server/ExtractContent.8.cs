@@ -61,11 +61,14 @@ namespace Indd2xml_API.Server {
                             else {
                                 // A parent that is not a TextFrame is resolved through its own
                                 // Parent. Page and frameId are overwritten for each such frame,
-                                // and its id is appended without a "-" separator.
+                                // and its id is appended after a "-" as well.
                                 var tf = Frame.Parent;
                                 if (tf.ParentPage != null) {
                                     pageNumber = GetPageNumber(tf);
                                     frameId = tf.ParentPage.Parent.Id.ToString();
+                                    if (k > 1) {
+                                        textFrameId += "-";
+                                    }
                                     textFrameId += tf.Id.ToString();
                                 }
 
@@ -112,7 +115,8 @@ namespace Indd2xml_API.Server {
 
                     }
                 }
-                catch (Exception) {
+                catch (Exception ex) {
+                    log.ErrorException("The frames of the paragraph could not be recovered", ex);
                     continue;
                 }
 
@@ -157,8 +161,8 @@ namespace Indd2xml_API.Server {
 
                     // Characters not covered by any nested style are written from the 1-based
                     // positionInVector through the last character. For example, 40 characters with
-                    // 12 consumed leaves 13 through 40.
-                    if (positionInVector < paracharcount) {
+                    // 12 consumed leaves 13 through 40; a paragraph return left alone is not written.
+                    if (positionInVector < paracharcount || positionInVector == paracharcount && !((string)container.Paragraphs[i].Contents).EndsWith("\r")) {
                         InDesignServer.Character startCharacter = container.Paragraphs[i].Characters[positionInVector];
                         InDesignServer.Character endCharacter = container.Paragraphs[i].Characters[paracharcount];
 

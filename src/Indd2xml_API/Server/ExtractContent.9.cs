@@ -76,9 +76,8 @@ namespace Indd2xml_API.Server
                         {
                             int numIteraPresent = 0;
                             InDesignServer.Text newText = paragraph.Texts.ItemByRange(firstIndex, paragraph.Characters[posMax])[1];
-                            // This loop just gives min(Repetition, characters left); it starts at
-                            // posStart but compares with a length that is relative to the range.
-                            for (int i = posStart; i < newText.Contents.Length; i++)
+                            // This loop just gives min(Repetition, characters left in the range).
+                            for (int i = 0; i < newText.Contents.Length; i++)
                             {
                                 numIteraPresent++;
                                 if (numIteraPresent >= nestedStyle.Repetition)
@@ -105,7 +104,7 @@ namespace Indd2xml_API.Server
                         {
                             int numIteraPresent = 0;
                             InDesignServer.Text newText = paragraph.Texts.ItemByRange(firstIndex, paragraph.Characters[posMax])[1];
-                            for (int i = 1; i < newText.Words.Count; i++)
+                            for (int i = 1; i <= newText.Words.Count; i++)
                             {
                                 numIteraPresent++;
                                 if (numIteraPresent >= nestedStyle.Repetition)
@@ -215,10 +214,14 @@ namespace Indd2xml_API.Server
                                 hasNested = true;
                             else
                             {
-                                // Only a false return from a repeated style leaves this loop,
-                                // either when the paragraph is used up or when a marker stops it.
+                                // A false return from a repeated style leaves this loop, either
+                                // when the paragraph is used up or when a marker stops it, and so
+                                // does a pass that moves nothing, such as one over skipped styles.
+                                // The repeated styles have written the text.
+                                hasNested = true;
                                 while (true)
                                 {
+                                    int passStart = posStart;
                                     for (int compt2 = nestedStyle.Repetition; compt2 > 0; compt2--)
                                     {
                                         // Index nbNestedStyle - compt2 walks the earlier styles in
@@ -226,6 +229,8 @@ namespace Indd2xml_API.Server
                                         if (!CheckNestedStyle(xmlWriter, ref posStart, posMax, nestedStyles, nbNestedStyle - compt2, paragraph, ref addParagraphStyle, ref previousBL, ref previousEBL, spreadId, storyId, textFrameId, pageParagraph, indexParagraph, checkSpecialCharacter, table, getCharactersPosition))
                                             return false;
                                     }
+                                    if (posStart == passStart)
+                                        break;
                                 }
                             }
                         }
@@ -258,10 +263,12 @@ namespace Indd2xml_API.Server
                 // next style.
                 if (!inclusive)
                     finalIndex--;
-                // An index of zero or below, or past the paragraph, means no usable end was found,
-                // so the rest of the paragraph is taken.
-                if (finalIndex <= 0 || finalIndex > posMax)
+                // An index past the paragraph is cut to its end. One before posStart, as for a
+                // non-inclusive style whose delimiter comes first, covers no text.
+                if (finalIndex > posMax)
                     finalIndex = posMax;
+                if (finalIndex < posStart)
+                    return true;
 
                 InDesignServer.Character innerInd = paragraph.Characters[finalIndex];
                 InDesignServer.Text outerText = paragraph.Texts.ItemByRange(firstIndex, innerInd)[1];

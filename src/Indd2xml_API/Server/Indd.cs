@@ -122,9 +122,11 @@ namespace Indd2xml_API.Server
                     DocumentName = fileName;
                     // The document's original view settings are kept in _preferencesDocument.
                     _preferencesDocument = SetPreferences(CurrentDocument);
+                    return true;
                 }
 
-                return true;
+                // A file that does not exist loads nothing.
+                return false;
             }
             catch
             {
