@@ -243,7 +243,6 @@ namespace Indd2xml_API.Server.Tests
         {
             using (var t = new TestFolder())
             using (var indd = t.Open(t.Document(@"
-  <spread><page><textFrame bounds='50,36,400,500' story='s'/></page></spread>
   <gradient name='Degrade' stops='Rouge,Ciel,Black'/>
   <spread><page><textFrame bounds='50,36,400,500' story='s'/></page></spread>
   <story name='s'><p style='Texte'><r color='Rouge'>cmyk</r> <r color='Ciel'>rgb</r> <r color='Degrade'>trois</r></p></story>")))
