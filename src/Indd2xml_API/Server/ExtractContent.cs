@@ -8,6 +8,9 @@ using Indd2xml_PlugIn.Server;
 
 namespace Indd2xml_API.Server
 {
+    /// <summary>
+    /// Provides methods to extract the content from InDesign documents.
+    /// </summary>
     public partial class ExtractContent
     {
         private Logger log;
