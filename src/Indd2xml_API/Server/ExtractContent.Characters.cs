@@ -32,7 +32,7 @@ namespace Indd2xml_API.Server
             {
                 int tablePos = -1;
                 int imagePos = -1;
-                int inlineImagePos = -1;
+                int inlineTextFramePos = -1;
                 int inlineGroupPos = -1;
                 if (tables.Count > 0)
                 {
@@ -51,7 +51,7 @@ namespace Indd2xml_API.Server
                         // offset i.
                         if (style.Characters[i + 1].TextFrames.Count == 1)
                         {
-                            inlineImagePos = inlinePos;
+                            inlineTextFramePos = inlinePos;
                         }
                         else if (style.Characters[i + 1].Groups.Count == 1)
                         {
@@ -96,7 +96,7 @@ namespace Indd2xml_API.Server
                     nbGroups += 1;
                 }
                 // ADD FLOWING TEXTFRAMES
-                else if (inlineImagePos == i && nbTextFrames <= textFrames.Count)
+                else if (inlineTextFramePos == i && nbTextFrames <= textFrames.Count)
                 {
                     xmlWriter.WriteAttributeString("length", "1");
                     xmlWriter.WriteAttributeString("textFrameId", textFrames[nbTextFrames].Id.ToString());
@@ -121,30 +121,30 @@ namespace Indd2xml_API.Server
                 {
                     // The text run ends at the next table or image anchor, so that anchor gets its
                     // own element on the next pass.
-                    int doublePos = endPos;
+                    int runEnd = endPos;
 
-                    // doubleValue between tablePos and ImagePos
+                    // both a table and an image anchor
                     if (tablePos != -1 && imagePos != -1)
                     {
                         // The nearer anchor wins. For example, tablePos 8 and imagePos 3 give 3,
                         // which is used only if it is before endPos.
-                        int doubleValue = ((tablePos < imagePos) ? tablePos : imagePos);
-                        if (doubleValue < endPos)
+                        int nearestAnchor = ((tablePos < imagePos) ? tablePos : imagePos);
+                        if (nearestAnchor < endPos)
                         {
-                            doublePos = doubleValue;
+                            runEnd = nearestAnchor;
                         }
                     }
                     // single Table
                     else if (tablePos != -1 && tablePos <= endPos)
                     {
-                        doublePos = tablePos;
+                        runEnd = tablePos;
                     }
                     // single Image
                     else if (imagePos != -1 && imagePos <= endPos)
                     {
-                        doublePos = imagePos;
+                        runEnd = imagePos;
                     }
-                    string value = style.Contents.Substring(i, doublePos - i);
+                    string value = style.Contents.Substring(i, runEnd - i);
                     int lengthValue = value.Length;
                     if (lengthValue == 0)
                     {
@@ -164,37 +164,37 @@ namespace Indd2xml_API.Server
                         int counter = matches.Count;
                         if (counter > 0)
                         {
-                            int i2 = 1;
-                            int y = 0;
+                            int matchNumber = 1;
+                            int nextStart = 0;
                             foreach (System.Text.RegularExpressions.Match match in matches)
                             {
-                                System.Text.RegularExpressions.Capture group = match.Captures[0];
-                                int z = group.Index;
+                                System.Text.RegularExpressions.Capture capture = match.Captures[0];
+                                int matchIndex = capture.Index;
 
-                                if (z.Equals(y))
+                                if (matchIndex.Equals(nextStart))
                                 {
-                                    y = z + 1;
-                                    // y + i equals z + i + 1, the one-based index of the matched
-                                    // character in the range.
-                                    ShowChar(xmlWriter, style.Characters[y + i], stringBuilder);
+                                    nextStart = matchIndex + 1;
+                                    // nextStart + i equals matchIndex + i + 1, the one-based
+                                    // index of the matched character in the range.
+                                    ShowChar(xmlWriter, style.Characters[nextStart + i], stringBuilder);
                                 }
                                 else
                                 {
                                     // This copies the ordinary text between the previous special
                                     // character and this one.
-                                    stringBuilder.Append(value.Substring(y, z - y));
-                                    y = z + 1;
-                                    ShowChar(xmlWriter, style.Characters[y + i], stringBuilder);
+                                    stringBuilder.Append(value.Substring(nextStart, matchIndex - nextStart));
+                                    nextStart = matchIndex + 1;
+                                    ShowChar(xmlWriter, style.Characters[nextStart + i], stringBuilder);
                                 }
 
                                 // After the last match, any ordinary text that follows it is
                                 // appended.
-                                if (i2.Equals(counter) && y < lengthValue)
+                                if (matchNumber.Equals(counter) && nextStart < lengthValue)
                                 {
-                                    stringBuilder.Append(value.Substring(y, lengthValue - y));
+                                    stringBuilder.Append(value.Substring(nextStart, lengthValue - nextStart));
                                 }
 
-                                i2++;
+                                matchNumber++;
                             }
 
                             // The buffer is written once, after all the special characters have
@@ -218,9 +218,9 @@ namespace Indd2xml_API.Server
 
                     if (getCharactersPosition && !String.IsNullOrEmpty(value))
                     {
-                        // i + 1 is the one-based start, and doublePos - i is the number of
+                        // i + 1 is the one-based start, and runEnd - i is the number of
                         // characters in this run.
-                        GetCharactersPosition(xmlWriter, style, i + 1, doublePos - i);
+                        GetCharactersPosition(xmlWriter, style, i + 1, runEnd - i);
                     }
 
                     i += lengthValue;

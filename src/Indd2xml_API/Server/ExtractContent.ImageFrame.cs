@@ -38,16 +38,16 @@ namespace Indd2xml_API.Server
                 // the element keeps only the frame attributes.
                 for (int i = 1; i <= count; i++)
                 {
-                    dynamic tempPageItem = allGraphics[i];
-                    InddManager.UnlockParentItem(tempPageItem);
+                    dynamic graphic = allGraphics[i];
+                    InddManager.UnlockParentItem(graphic);
 
                     // An unlinked graphic, a filtered path or a plug-in refusal all stop here,
                     // leaving the element with shape, position and lock state only.
-                    if (tempPageItem.ItemLink == null) {
+                    if (graphic.ItemLink == null) {
                         break;
                     }
 
-                    Link itemLink = tempPageItem.ItemLink;
+                    Link itemLink = graphic.ItemLink;
                     // recupérer le chemin complet de l'image
                     string pathSrc = itemLink.FilePath.ToString();
                     string src = itemLink.Name;
@@ -56,22 +56,22 @@ namespace Indd2xml_API.Server
                         break;
                     }
                     if (null != this.PlugIn) {
-                        if (!this.PlugIn.ProcessingVisual(pageItem, tempPageItem)) { log.Info("Visual ingored because the ProcessVisual return False"); break; }
+                        if (!this.PlugIn.ProcessingVisual(pageItem, graphic)) { log.Info("Visual ingored because the ProcessVisual return False"); break; }
                     }
-                    xmlWriter.WriteAttributeString("imageId", tempPageItem.Id.ToString());
+                    xmlWriter.WriteAttributeString("imageId", graphic.Id.ToString());
                     xmlWriter.WriteAttributeString("pathSrc", pathSrc);
                     xmlWriter.WriteAttributeString("src", src);
 
                     // GeometricBounds is ordered top, left, bottom, right, hence the index mapping
                     // below. Convert.ToInt32 rounds to the nearest even number: 12.5 gives 12,
                     // 13.5 gives 14.
-                    object[] imageBound = tempPageItem.GeometricBounds;
+                    object[] imageBound = graphic.GeometricBounds;
                     xmlWriter.WriteAttributeString("imageLeft", Convert.ToInt32(imageBound[1]).ToString());
                     xmlWriter.WriteAttributeString("imageTop", Convert.ToInt32(imageBound[0]).ToString());
                     xmlWriter.WriteAttributeString("imageRight", Convert.ToInt32(imageBound[3]).ToString());
                     xmlWriter.WriteAttributeString("imageBottom", Convert.ToInt32(imageBound[2]).ToString());
 
-                    string exportSrc = ExportPicture(tempPageItem, pageItem);
+                    string exportSrc = ExportPicture(graphic, pageItem);
                     xmlWriter.WriteAttributeString("exportSrc", exportSrc);
 
                     // Every path leaves the loop after the first graphic, so at most one set of

@@ -23,18 +23,18 @@ namespace Indd2xml_API.Server
             // style has to stop here.
             if (posStart > posMax)
                 return false;
-            bool hasNested = false;
+            bool skipRange = false;
             InDesignServer.NestedStyle nestedStyle = nestedStyles[nbNestedStyle];
             Boolean inclusive = nestedStyle.Inclusive;
             bool addCharShift = true;
-            bool position = false;
+            bool endedOnMarker = false;
             int finalIndex = posStart;
-            InDesignServer.Character firstIndex = paragraph.Characters[posStart];
+            InDesignServer.Character firstCharacter = paragraph.Characters[posStart];
             // A repetition of zero covers no text, so the style is skipped and posStart does not
             // move.
             if (nestedStyle.Repetition == 0)
             {
-                hasNested = true;
+                skipRange = true;
             }
             else if (nestedStyle.Delimiter.GetType().Name.Equals("String"))
             {
@@ -42,7 +42,7 @@ namespace Indd2xml_API.Server
                 // posStart to posMax and stopping at the Repetition-th match.
                 int numIteraPresent = 0;
                 int posFini = 0;
-                InDesignServer.Text newText = paragraph.Texts.ItemByRange(firstIndex, paragraph.Characters[posMax])[1];
+                InDesignServer.Text newText = paragraph.Texts.ItemByRange(firstCharacter, paragraph.Characters[posMax])[1];
                 int indOf = 0;
                 while ((indOf = newText.Contents.IndexOf(nestedStyle.Delimiter, indOf)) != -1)
                 {
@@ -75,7 +75,7 @@ namespace Indd2xml_API.Server
                     case "idAnyCharacter":
                         {
                             int numIteraPresent = 0;
-                            InDesignServer.Text newText = paragraph.Texts.ItemByRange(firstIndex, paragraph.Characters[posMax])[1];
+                            InDesignServer.Text newText = paragraph.Texts.ItemByRange(firstCharacter, paragraph.Characters[posMax])[1];
                             // This loop just gives min(Repetition, characters left in the range).
                             for (int i = 0; i < newText.Contents.Length; i++)
                             {
@@ -103,7 +103,7 @@ namespace Indd2xml_API.Server
                     case "idAnyWord":
                         {
                             int numIteraPresent = 0;
-                            InDesignServer.Text newText = paragraph.Texts.ItemByRange(firstIndex, paragraph.Characters[posMax])[1];
+                            InDesignServer.Text newText = paragraph.Texts.ItemByRange(firstCharacter, paragraph.Characters[posMax])[1];
                             for (int i = 1; i <= newText.Words.Count; i++)
                             {
                                 numIteraPresent++;
@@ -138,12 +138,12 @@ namespace Indd2xml_API.Server
                         break;
                     case "idAutoPageNumber":
                         {
-                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstIndex, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0018]");
+                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstCharacter, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0018]");
                         }
                         break;
                     case "idDigits":
                         {
-                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstIndex, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0030-\\u0039]");
+                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstCharacter, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0030-\\u0039]");
                         }
                         break;
                     case "idDropcap":
@@ -164,46 +164,46 @@ namespace Indd2xml_API.Server
                         break;
                     case "idEmSpace":
                         {
-                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstIndex, posStart, ref finalIndex, posMax, ref inclusive, "[\\u2003]");
+                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstCharacter, posStart, ref finalIndex, posMax, ref inclusive, "[\\u2003]");
                         }
                         break;
                     case "idEndNestedStyle":
                         {
                             // An end-nested-style marker always closes the style, including
                             // itself. It does not move the end again onto an earlier marker.
-                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstIndex, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0003]");
+                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstCharacter, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0003]");
                             inclusive = true;
                             addCharShift = false;
                         }
                         break;
                     case "idEnSpace":
                         {
-                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstIndex, posStart, ref finalIndex, posMax, ref inclusive, "[\\u2002]");
+                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstCharacter, posStart, ref finalIndex, posMax, ref inclusive, "[\\u2002]");
                         }
                         break;
                     case "idForcedLineBreak":
                         {
-                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstIndex, posStart, ref finalIndex, posMax, ref inclusive, "[\\u000A]");
+                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstCharacter, posStart, ref finalIndex, posMax, ref inclusive, "[\\u000A]");
                         }
                         break;
                     case "idIndentHereTab":
                         {
-                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstIndex, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0007]");
+                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstCharacter, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0007]");
                         }
                         break;
                     case "idInlineGraphic":
                         {
-                            hasNested = true;
+                            skipRange = true;
                         }
                         break;
                     case "idLetters":
                         {
-                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstIndex, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0041-\\u005A]|[\\u0061-\\u007A]");
+                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstCharacter, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0041-\\u005A]|[\\u0061-\\u007A]");
                         }
                         break;
                     case "idNonbreakingSpace":
                         {
-                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstIndex, posStart, ref finalIndex, posMax, ref inclusive, "[\\u00A0]");
+                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstCharacter, posStart, ref finalIndex, posMax, ref inclusive, "[\\u00A0]");
                         }
                         break;
                     case "idRepeat":
@@ -211,14 +211,14 @@ namespace Indd2xml_API.Server
                             // Repeats the preceding Repetition styles. It needs at least that many
                             // styles before this one, otherwise it is skipped.
                             if (nestedStyle.Repetition >= nbNestedStyle)
-                                hasNested = true;
+                                skipRange = true;
                             else
                             {
                                 // A false return from a repeated style leaves this loop, either
                                 // when the paragraph is used up or when a marker stops it, and so
                                 // does a pass that moves nothing, such as one over skipped styles.
                                 // The repeated styles have written the text.
-                                hasNested = true;
+                                skipRange = true;
                                 while (true)
                                 {
                                     int passStart = posStart;
@@ -237,27 +237,27 @@ namespace Indd2xml_API.Server
                         break;
                     case "idSectionMarker":
                         {
-                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstIndex, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0019]");
+                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstCharacter, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0019]");
                         }
                         break;
                     case "idSentence":
                         {
-                            hasNested = true;
+                            skipRange = true;
                         }
                         break;
                     case "idTabs":
                         {
-                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstIndex, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0009]");
+                            GetPositionEndNestedStyle(nestedStyle, paragraph, firstCharacter, posStart, ref finalIndex, posMax, ref inclusive, "[\\u0009]");
                         }
                         break;
                     default:
                         {
-                            hasNested = true;
+                            skipRange = true;
                         }
                         break;
                 }
             }
-            if (!hasNested)
+            if (!skipRange)
             {
                 // A non-inclusive style stops before its delimiter, so the delimiter falls to the
                 // next style.
@@ -270,29 +270,29 @@ namespace Indd2xml_API.Server
                 if (finalIndex < posStart)
                     return true;
 
-                InDesignServer.Character innerInd = paragraph.Characters[finalIndex];
-                InDesignServer.Text outerText = paragraph.Texts.ItemByRange(firstIndex, innerInd)[1];
+                InDesignServer.Character lastCharacter = paragraph.Characters[finalIndex];
+                InDesignServer.Text coveredText = paragraph.Texts.ItemByRange(firstCharacter, lastCharacter)[1];
                 // From here finalIndex is the start of the next style. posStart gets it at the
                 // end.
                 finalIndex++;
                 if (addCharShift)
                 {
                     // SI BALISES FINS DEJA PRESENTES, ON VIRE LES BALISES DE TROP
-                    MatchCollection matches = Regex.Matches(outerText.Contents, "[\\u0003]");
+                    MatchCollection matches = Regex.Matches(coveredText.Contents, "[\\u0003]");
                     // An end-nested-style marker inside the covered text cuts the style at the
                     // first marker. The marker offset is relative to posStart.
                     if (matches.Count > 0)
                     {
                         finalIndex = posStart + matches[0].Captures[0].Index;
-                        innerInd = paragraph.Characters[finalIndex];
-                        outerText = paragraph.Texts.ItemByRange(firstIndex, innerInd)[1];
+                        lastCharacter = paragraph.Characters[finalIndex];
+                        coveredText = paragraph.Texts.ItemByRange(firstCharacter, lastCharacter)[1];
                         finalIndex++;
                         // Ending early on a marker makes the method return false, which stops any
                         // further nested styles and repeat loops for this paragraph.
-                        position = true;
+                        endedOnMarker = true;
                     }
                 }
-                InDesignServer.TextStyleRanges ranges = outerText.TextStyleRanges;
+                InDesignServer.TextStyleRanges ranges = coveredText.TextStyleRanges;
                 int count = ranges.Count;
                 for (int compt = 1; compt <= count; compt++)
                 {
@@ -317,8 +317,8 @@ namespace Indd2xml_API.Server
                     else
                         end = pos;
 
-                    if (end > outerText.Contents.Length)
-                        end = outerText.Contents.Length;
+                    if (end > coveredText.Contents.Length)
+                        end = coveredText.Contents.Length;
 
                     InDesignServer.Tables cellsRange = range.Tables;
                     InDesignServer.CharacterStyle style = (InDesignServer.CharacterStyle)range.AppliedCharacterStyle;
@@ -354,7 +354,7 @@ namespace Indd2xml_API.Server
                 }
                 posStart = finalIndex;
             }
-            if (position)
+            if (endedOnMarker)
             {
                 return false;
             }

@@ -14,8 +14,8 @@ namespace Indd2xml_API.Server
 
         private void GetPositionEndNestedStyle(NestedStyle nestedStyle, Paragraph paragraph, Character startCharacter, int posStart, ref int posEnd, int posMax, ref bool inclusive, string regExToFind)
         {
-            int c = 0;
-            int i = 0;
+            int matchCount = 0;
+            int matchStart = 0;
             int max = nestedStyle.Repetition;
             Text partText = paragraph.Texts.ItemByRange(startCharacter, paragraph.Characters[posMax])[1];
             MatchCollection mc = Regex.Matches(partText.Contents, regExToFind);
@@ -23,17 +23,17 @@ namespace Indd2xml_API.Server
             {
                 // The first character of the match is stored one-based, so zero still means no
                 // match.
-                i = m.Captures[0].Index + 1;
-                c++;
-                if (c >= max)
+                matchStart = m.Captures[0].Index + 1;
+                matchCount++;
+                if (matchCount >= max)
                     break;
             }
-            if (c == max)
+            if (matchCount == max)
             {
                 // Index is zero-based within partText, so adding one and subtracting one leaves
                 // posStart plus the match offset, e.g. posStart 10 with the third match at offset
                 // 4 gives posEnd 14.
-                posEnd = posStart + i - 1;
+                posEnd = posStart + matchStart - 1;
             }
             else
             {

@@ -15,11 +15,11 @@ namespace Indd2xml_API.Server {
 
             string textFrameId;
             int pageNumber = 0;
-            string frameId = string.Empty;
+            string spreadId = string.Empty;
 
             bool FirstChar=true;
-            string lastFontName = string.Empty;
-            string lastStyle = string.Empty;
+            string lastEndBaseLine = string.Empty;
+            string lastBaseLine = string.Empty;
 
             bool specialchar = this.Preferences.UserPreferences.CheckSpecialChar;
             bool textPosition = this.Preferences.UserPreferences.ExportTextPosition; // if true -> export text position
@@ -28,7 +28,7 @@ namespace Indd2xml_API.Server {
             // InDesign collections are 1-based, so the loop runs from 1 through Count inclusive.
             for (int i = 1; i <= paracount; i++) {
 
-                // Only textFrameId and FirstChar are reset per paragraph. pageNumber and frameId
+                // Only textFrameId and FirstChar are reset per paragraph. pageNumber and spreadId
                 // keep the previous paragraph's values when no parent page is found here.
                 textFrameId = string.Empty;
                 FirstChar = true;
@@ -42,14 +42,14 @@ namespace Indd2xml_API.Server {
 
                                 if (Frame.ParentPage != null) {
                                     // A paragraph spanning several frames gets their ids joined by
-                                    // "-", such as "101-102". Page and frameId come only from the
+                                    // "-", such as "101-102". Page and spreadId come only from the
                                     // first frame.
                                     if (k > 1) {
                                         textFrameId += "-";
                                     }
                                     else {
                                         pageNumber = GetPageNumber(Frame);
-                                        frameId = Frame.ParentPage.Parent.Id.ToString();
+                                        spreadId = Frame.ParentPage.Parent.Id.ToString();
                                     }
                                     textFrameId += Frame.Id.ToString();
                                 }
@@ -60,12 +60,12 @@ namespace Indd2xml_API.Server {
                             }
                             else {
                                 // A parent that is not a TextFrame is resolved through its own
-                                // Parent. Page and frameId are overwritten for each such frame,
+                                // Parent. Page and spreadId are overwritten for each such frame,
                                 // and its id is appended after a "-" as well.
                                 var tf = Frame.Parent;
                                 if (tf.ParentPage != null) {
                                     pageNumber = GetPageNumber(tf);
-                                    frameId = tf.ParentPage.Parent.Id.ToString();
+                                    spreadId = tf.ParentPage.Parent.Id.ToString();
                                     if (k > 1) {
                                         textFrameId += "-";
                                     }
@@ -104,7 +104,7 @@ namespace Indd2xml_API.Server {
 
                             textFrameId = textFrame.Id.ToString();
 
-                            frameId = textFrame.ParentPage.Parent.Id.ToString(); 
+                            spreadId = textFrame.ParentPage.Parent.Id.ToString(); 
                         }
 
                         else {
@@ -156,7 +156,7 @@ namespace Indd2xml_API.Server {
                         if (positionInVector > paracharcount) {
                             break;
                         }
-                        CheckNestedStyle(xmlWriter, ref positionInVector, paracharcount, nestedStyles, j, container.Paragraphs[i], ref FirstChar, ref lastStyle, ref lastFontName, frameId, storyId, textFrameId, pageNumber, i, specialchar, table, textPosition);
+                        CheckNestedStyle(xmlWriter, ref positionInVector, paracharcount, nestedStyles, j, container.Paragraphs[i], ref FirstChar, ref lastBaseLine, ref lastEndBaseLine, spreadId, storyId, textFrameId, pageNumber, i, specialchar, table, textPosition);
                     }
 
                     // Characters not covered by any nested style are written from the 1-based
@@ -176,7 +176,7 @@ namespace Indd2xml_API.Server {
                             InDesignServer.TextStyleRange division = emptyDivisions[j];
                             //Add Paragraph Style
                             if(FirstChar==true) {
-                                AddParagraphStyle(xmlWriter, division, ref lastStyle, ref lastFontName);
+                                AddParagraphStyle(xmlWriter, division, ref lastBaseLine, ref lastEndBaseLine);
                                 FirstChar = false;
                             }
                             string text = (string)division.Contents;
@@ -211,7 +211,7 @@ namespace Indd2xml_API.Server {
                                 AddCharacters(xmlWriter, charStyle, att);
                             }
                             else {
-                                AddCharacters(xmlWriter, division, tables, charStyle, att, positionOfLastAddedChar, frameId, storyId, textFrameId, pageNumber, i, specialchar, table, textPosition);
+                                AddCharacters(xmlWriter, division, tables, charStyle, att, positionOfLastAddedChar, spreadId, storyId, textFrameId, pageNumber, i, specialchar, table, textPosition);
                             }
                         }
                     }
@@ -225,7 +225,7 @@ namespace Indd2xml_API.Server {
 
                         //Add Paragraph Style
                         if (FirstChar == true) {
-                            AddParagraphStyle(xmlWriter, division, ref lastStyle, ref lastFontName);
+                            AddParagraphStyle(xmlWriter, division, ref lastBaseLine, ref lastEndBaseLine);
                             FirstChar = false;
                         }
 
@@ -250,7 +250,7 @@ namespace Indd2xml_API.Server {
                             AddCharacters(xmlWriter, charStyle, att);
                         }
                         else {
-                            AddCharacters(xmlWriter, division, tables, charStyle, att, positionOfLastAddedChar, frameId, storyId, textFrameId, pageNumber, i, specialchar, table, textPosition);
+                            AddCharacters(xmlWriter, division, tables, charStyle, att, positionOfLastAddedChar, spreadId, storyId, textFrameId, pageNumber, i, specialchar, table, textPosition);
                         }
                     }
                 }

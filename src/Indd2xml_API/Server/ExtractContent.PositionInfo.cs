@@ -11,7 +11,7 @@ namespace Indd2xml_API.Server
         // Methods
         private void AddPositionInfo(XmlWriter xmlWriter, dynamic item)
         {
-            double num;
+            double topText;
             xmlWriter.WriteAttributeString("id", item.Id.ToString());
             xmlWriter.WriteAttributeString("index", item.Index.ToString());
             // GeometricBounds is ordered top, left, bottom, right, so index 1 is left and index 3
@@ -24,24 +24,24 @@ namespace Indd2xml_API.Server
                 {
                     // Collections in the InDesign scripting model are indexed from 1, so this is
                     // the first line of text.
-                    dynamic obj2 = item.Lines[1];
+                    dynamic firstLine = item.Lines[1];
                     // The top of the text is the first line's baseline minus its ascent, e.g.
                     // baseline 120 and ascent 9 give 111. If those properties cannot be read, the
                     // frame's top edge is used instead.
                     try
                     {
-                        num = obj2.EndBaseline - obj2.Ascent;
+                        topText = firstLine.EndBaseline - firstLine.Ascent;
                     }
                     catch
                     {
-                        num = (double)geometricBounds[0];
+                        topText = (double)geometricBounds[0];
                     }
                 }
                 else
                 {
-                    num = (double)geometricBounds[0];
+                    topText = (double)geometricBounds[0];
                 }
-                xmlWriter.WriteAttributeString("topText", Convert.ToInt32(num).ToString());
+                xmlWriter.WriteAttributeString("topText", Convert.ToInt32(topText).ToString());
             }
             xmlWriter.WriteAttributeString("top", Convert.ToInt32(geometricBounds[0]).ToString());
             xmlWriter.WriteAttributeString("right", Convert.ToInt32(geometricBounds[3]).ToString());

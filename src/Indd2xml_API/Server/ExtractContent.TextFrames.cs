@@ -16,10 +16,10 @@ namespace Indd2xml_API.Server
         /// </summary>
         private void AddTextFrames(XmlWriter xmlWriter, Story story)
         {
-            int num = (int)story.TextContainers.Count;
-            for (int i = 1; i <= num; i++)
+            int containerCount = (int)story.TextContainers.Count;
+            for (int i = 1; i <= containerCount; i++)
             {
-                bool text = false;
+                bool isTextPath = false;
                 // InDesign collections are 1-based, so the loop runs from 1 through Count
                 // inclusive.
                 dynamic tf = story.TextContainers[i];
@@ -27,19 +27,19 @@ namespace Indd2xml_API.Server
                 // is used for position, lock state and unlocking.
                 if (!(tf is TextFrame))
                 {
-                    text = true;
+                    isTextPath = true;
                     tf = tf.Parent;
                 }
                 if (tf.ParentPage != null)
                 {
                     // Path text is always written, whatever its content type or contents.
-                    if (text || (InddManager.GetContentType(tf) == 0) || InddManager.GetContentType(tf).Equals(idContentType.idUnassigned) || (tf.Contents.Length > 0) || tf.Overflows)
+                    if (isTextPath || (InddManager.GetContentType(tf) == 0) || InddManager.GetContentType(tf).Equals(idContentType.idUnassigned) || (tf.Contents.Length > 0) || tf.Overflows)
                     {
                         xmlWriter.WriteStartElement("textFrame");
                         xmlWriter.WriteAttributeString("fixed", tf.Locked.ToString());
-                        if (text)
+                        if (isTextPath)
                         {
-                            xmlWriter.WriteAttributeString("textPath", text.ToString());
+                            xmlWriter.WriteAttributeString("textPath", isTextPath.ToString());
                         }
                         this.AddPositionInfo(xmlWriter, tf);
                         xmlWriter.WriteAttributeString("storyId", story.Id.ToString());
