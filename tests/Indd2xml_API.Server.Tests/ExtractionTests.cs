@@ -177,7 +177,7 @@ namespace Indd2xml_API.Server.Tests
                 user.ExportFolder = t.Path;
                 user.CreateThumbnail = true;
                 user.CroppedThumbnail = true;
-                user.ExportFormat = 1;
+                user.ExportFormat = (int)Preferences.ExportFormat.ExportFormat_JPG;
                 using (var indd = t.Open(t.Document("<spread><page><rectangle bounds='50,36,150,136' image='photo.jpg'/></page></spread>")))
                 {
                     XmlNode image = t.Extract(indd).SelectSingleNode("//image");
@@ -200,7 +200,7 @@ namespace Indd2xml_API.Server.Tests
                 var user = t.Preferences.UserPreferences;
                 user.ExportFolder = t.File("not-made");
                 user.CreateThumbnail = true;
-                user.ExportFormat = 1;
+                user.ExportFormat = (int)Preferences.ExportFormat.ExportFormat_JPG;
                 string file = t.Document("<spread><page><rectangle bounds='50,36,150,136' image='photo.jpg'/></page></spread>");
                 using (var indd = t.Open(file))
                 {

@@ -1,26 +1,17 @@
 using System;
 using System.Xml;
 
-using Array = System.Array;
-using Exception = System.Exception;
-using Int16 = System.Int16;
-using Int32 = System.Int32;
-
-
-
 using NLog;
 
 namespace Indd2xml_API.Server
 {
-    using InDesign = InDesignServer;
-
     public partial class ExtractContent {
         /// <summary>
         /// Writes eight attributes for the cell's four edges in the order top, left, bottom, right,
         /// each as a style name then a weight. The writer must be positioned inside an open
         /// element, because attributes can only be added there.
         /// </summary>
-        private void AddBorderCellInformations(XmlWriter xmlWriter, InDesign.Cell cell) {
+        private void AddBorderCellInformations(XmlWriter xmlWriter, InDesignServer.Cell cell) {
             // When no stroke type is set, the literal text "null" is written instead of leaving
             // the attribute out.
             xmlWriter.WriteAttributeString ("borderTopType", cell.TopEdgeStrokeType != null ? cell.TopEdgeStrokeType.Name : "null");

@@ -19,12 +19,6 @@ namespace Indd2xml_API.Server
 
 		private void AddTable(XmlWriter xmlWriter, Table table, Character character, TextStyleRange style, string storyId, int indexPara, string spreadId, string textFrameId, int page)
 		{
-			// Adds half of each side border stroke to the table width. For example, width 100 with
-			// left stroke 1 and right stroke 3 gives 102.
-			double tableWidth = table.Width + (table.LeftBorderStrokeWeight + table.RightBorderStrokeWeight) / 2;
-			// Same rule for height, using half of the top and bottom border strokes.
-			double tableHeight = table.Height + (table.TopBorderStrokeWeight + table.BottomBorderStrokeWeight) / 2;
-
 			// The exported table string must exist before the XML write, which takes it as input.
 			string exportTable = ExportTable(table, character);
 			ExportTableToXml(xmlWriter, table, style, storyId, indexPara, exportTable, spreadId, textFrameId, page);

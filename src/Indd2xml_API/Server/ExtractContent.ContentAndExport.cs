@@ -94,8 +94,8 @@ namespace Indd2xml_API.Server
 
 		/// <summary>
 		/// Returns null when no export folder is set or thumbnails are off; otherwise returns the
-		/// base file name without extension, even when bit 1 of the export format is clear and
-		/// nothing is written.
+		/// base file name without extension, even when the JPEG bit of the export format is clear
+		/// and nothing is written.
 		/// </summary>
 		private string ExportPicture(dynamic graphic, object pageItem)
 		{
@@ -107,8 +107,8 @@ namespace Indd2xml_API.Server
 				}
 				var fileName = (string)GetExportFileName(graphic.Id.ToString());
 
-				// Only bit 1 of the export format selects JPEG; other bits are ignored here.
-				if ((this.Preferences.UserPreferences.ExportFormat & 1) == 1)
+				// Only the JPEG bit of the export format counts; other bits are ignored here.
+				if ((this.Preferences.UserPreferences.ExportFormat & (int)Preferences.ExportFormat.ExportFormat_JPG) != 0)
 				{
 					var jpegFileName = fileName + ".jpg";
 					var exportParameter = GetExportParameter();

@@ -21,8 +21,8 @@ namespace Indd2xml_API.Server
 			// shapes are handled.
 			if (style.AppliedFont.GetType().Name.Equals("String"))
 			{
-				font.Name = (string)style.AppliedFont;
-				font.Style = (string)style.FontStyle;
+				font.Name = style.AppliedFont;
+				font.Style = style.FontStyle;
 			}
 			else
 			{
@@ -34,7 +34,7 @@ namespace Indd2xml_API.Server
 					{
 						if (style.FontStyle is string)
 						{
-							font.Style = (string)style.FontStyle;
+							font.Style = style.FontStyle;
 						}
 						else
 						{
@@ -47,7 +47,7 @@ namespace Indd2xml_API.Server
 			if (style.FillColor != null)
 			{
 				dynamic color = style.FillColor;
-				font.Color = (string)color.Name;
+				font.Color = color.Name;
 				// A fill named "None" gets no ColorValue.
 				if (!font.Color.Equals("None"))
 				{
@@ -60,7 +60,7 @@ namespace Indd2xml_API.Server
 						// stops fill slots 0 to 2.
 						for (int i = 1; i <= color.GradientStops.Count; i++)
 						{
-							(font.ColorValue as object[])[i - 1] = color.GradientStops[i].StopColor.ColorValue;
+							font.ColorValue[i - 1] = color.GradientStops[i].StopColor.ColorValue;
 						}
 					}
 				}

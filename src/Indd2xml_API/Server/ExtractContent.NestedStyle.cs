@@ -321,12 +321,12 @@ namespace Indd2xml_API.Server
                         end = coveredText.Contents.Length;
 
                     InDesignServer.Tables cellsRange = range.Tables;
-                    InDesignServer.CharacterStyle style = (InDesignServer.CharacterStyle)range.AppliedCharacterStyle;
+                    InDesignServer.CharacterStyle style = range.AppliedCharacterStyle;
                     // A run with no character style of its own takes the nested style's character
                     // style.
                     if ((style.Name.Equals("[None]")) || (style.Name.Equals("[No character style]")))
                     {
-                        style = (InDesignServer.CharacterStyle)nestedStyle.AppliedCharacterStyle;
+                        style = nestedStyle.AppliedCharacterStyle;
                         CFont fontAttribut = GetFontAttributes(range);
                         // The UseMelody output writes only the style and the font, not the text or
                         // position arguments.

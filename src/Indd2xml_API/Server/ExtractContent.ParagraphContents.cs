@@ -179,7 +179,7 @@ namespace Indd2xml_API.Server {
                                 AddParagraphStyle(xmlWriter, division, ref lastBaseLine, ref lastEndBaseLine);
                                 FirstChar = false;
                             }
-                            string text = (string)division.Contents;
+                            string text = division.Contents;
 
                             // Takes the first carriage return, so the paragraph return is not
                             // counted. For example, "Hello\r" gives 5, and "Hello" gives 5 as
@@ -229,7 +229,7 @@ namespace Indd2xml_API.Server {
                             FirstChar = false;
                         }
 
-                        string text = (string)division.Contents;
+                        string text = division.Contents;
 
                         int lastIndexOfCarriageReturn = text.IndexOf('\r');
                         int positionOfLastAddedChar = 0;

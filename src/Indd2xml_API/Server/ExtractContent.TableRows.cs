@@ -22,7 +22,7 @@ namespace Indd2xml_API.Server
       // InDesign collections are 1-based, so indices run from 1 to Count inclusive.
       for (int rowIndex = 1; rowIndex <= rowCount; rowIndex++)
       {
-        InDesignServer.Row row = (dynamic)rows[rowIndex];
+        InDesignServer.Row row = rows[rowIndex];
         xmlWriter.WriteStartElement("tr");
         xmlWriter.WriteAttributeString("height", Convert.ToInt32(row.Height).ToString());
         xmlWriter.WriteAttributeString("verticalJustification", row.VerticalJustification.ToString());
@@ -30,7 +30,7 @@ namespace Indd2xml_API.Server
         int cellCount = cells.Count;
         for (int cellIndex = 1; cellIndex <= cellCount; cellIndex++)
         {
-          InDesignServer.Cell cell = (dynamic)cells[cellIndex];
+          InDesignServer.Cell cell = cells[cellIndex];
           xmlWriter.WriteStartElement("td");
           // Border attributes go first, because attributes must precede the cell's child content
           // written at the end.

@@ -34,8 +34,8 @@ namespace Indd2xml_API.Server
             xmlWriter.WriteAttributeString("spreadId", spreadId);
             xmlWriter.WriteAttributeString("textFrameId", textFrameId);
             xmlWriter.WriteAttributeString("indexPara", indexPara.ToString());
-            xmlWriter.WriteAttributeString("width", Convert.ToInt32((dynamic)table.Width).ToString());
-            xmlWriter.WriteAttributeString("height", Convert.ToInt32((dynamic)table.Height).ToString());
+            xmlWriter.WriteAttributeString("width", Convert.ToInt32(table.Width).ToString());
+            xmlWriter.WriteAttributeString("height", Convert.ToInt32(table.Height).ToString());
             xmlWriter.WriteAttributeString("page", page.ToString());
             AddBorderTableInformations(xmlWriter, table);
             double baseline;
@@ -43,7 +43,7 @@ namespace Indd2xml_API.Server
             {
                 // When the baseline cannot be read it falls back to 0, so top becomes minus the
                 // height, e.g. height 120 gives top -120 and bottom 0.
-                baseline = (dynamic)style.Baseline;
+                baseline = style.Baseline;
             }
             catch (Exception)
             {
@@ -51,12 +51,12 @@ namespace Indd2xml_API.Server
             }
             // The table is placed above its baseline: baseline 500 and height 120 give top 380,
             // bottom 500.
-            xmlWriter.WriteAttributeString("top", Convert.ToInt32(baseline - (dynamic)table.Height).ToString());
+            xmlWriter.WriteAttributeString("top", Convert.ToInt32(baseline - table.Height).ToString());
             xmlWriter.WriteAttributeString("bottom", Convert.ToInt32(baseline).ToString());
-            double horizontalOff = (dynamic)style.HorizontalOffset;
+            double horizontalOff = style.HorizontalOffset;
             xmlWriter.WriteAttributeString("left", Convert.ToInt32(horizontalOff).ToString());
             // Right is left plus width: offset 40 and width 300 give left 40, right 340.
-            xmlWriter.WriteAttributeString("right", Convert.ToInt32(horizontalOff + (dynamic)table.Width).ToString());
+            xmlWriter.WriteAttributeString("right", Convert.ToInt32(horizontalOff + table.Width).ToString());
             if (!string.IsNullOrEmpty(fileName))
                 xmlWriter.WriteAttributeString("exportSrc", fileName);
             AddXmlTable(xmlWriter, table, storyId);

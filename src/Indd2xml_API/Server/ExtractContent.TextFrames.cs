@@ -16,7 +16,7 @@ namespace Indd2xml_API.Server
         /// </summary>
         private void AddTextFrames(XmlWriter xmlWriter, Story story)
         {
-            int containerCount = (int)story.TextContainers.Count;
+            int containerCount = story.TextContainers.Count;
             for (int i = 1; i <= containerCount; i++)
             {
                 bool isTextPath = false;
