@@ -142,8 +142,8 @@ namespace Indd2xml_API.Server
 
     private bool OrderBloc(string sortFileName)
     {
-      var a = Preferences.UserPreferences.ColCount;
-      var c = Math.Round(_pageWidth / a, 2);
+      var columnCount = Preferences.UserPreferences.ColCount;
+      var columnWidth = Math.Round(_pageWidth / columnCount, 2);
 
       var xDocIn = new XmlDocument();
       try
@@ -202,17 +202,17 @@ namespace Indd2xml_API.Server
             minTopColumn = topText;    
             firstColumn = true;
 
-            // Columns are counted in half-column steps (a*2 slots across the page width). Adding
-            // c/2 rounds to the nearest slot. With width 300 and 3 columns, c=100 and left=160
-            // gives truncate(2.1)=2.
-            column = Convert.ToInt32(Math.Truncate((left + c / 2) / c));
+            // Columns are counted in half-column steps (columnCount*2 slots across the page
+            // width). Adding columnWidth/2 rounds to the nearest slot. With width 300 and 3
+            // columns, columnWidth=100 and left=160 gives truncate(2.1)=2.
+            column = Convert.ToInt32(Math.Truncate((left + columnWidth / 2) / columnWidth));
             // Frames off the left edge are clamped to slot 0, and frames off the right edge to
-            // a*2. The ordering loop below only visits columns 0..a*2-1, so clamped-right stories
-            // are never reordered.
+            // columnCount*2. The ordering loop below only visits columns 0..columnCount*2-1, so
+            // clamped-right stories are never reordered.
             if (column < 0)
               column = 0;
-            else if (column > a * 2)
-              column = a * 2;
+            else if (column > columnCount * 2)
+              column = columnCount * 2;
           }
 
           if (minLeft == null)
@@ -252,7 +252,7 @@ namespace Indd2xml_API.Server
 
       for (var p = pageIndex; p < pageIndex + numberPage; p++)
       {
-        for (var col = 0; col < a * 2; col++)
+        for (var col = 0; col < columnCount * 2; col++)
         {
           var cond = "[not(@treated) and @page='" + p + "' and @column='" + col + "']";
           var xpath = "./story" + cond + "|./textPath" + cond;
@@ -482,12 +482,12 @@ namespace Indd2xml_API.Server
         ProcessTableFrame(nodeDocument, nodeStory);
 
       // Cadre image sans légendes ni crédit 
-      foreach (XmlElement xmlImageNodeList in nodeFrame.SelectNodes("./image[not(@storyId)]"))
-        ProcessImgFrame(nodeDocument, xmlImageNodeList);
+      foreach (XmlElement nodeImage in nodeFrame.SelectNodes("./image[not(@storyId)]"))
+        ProcessImgFrame(nodeDocument, nodeImage);
 
       foreach (
-        XmlElement xmlStoryNodeList in nodeFrame.SelectNodes("./story|./textPath"))
-        ProcessGeographicFrame(nodeDocument, xmlStoryNodeList);
+        XmlElement nodeStory in nodeFrame.SelectNodes("./story|./textPath"))
+        ProcessGeographicFrame(nodeDocument, nodeStory);
 
       foreach (XmlElement n in nodeDocument.SelectNodes("./article[@subArticle='True']"))
         ProcessSubArticle(nodeDocument, n);
@@ -813,13 +813,13 @@ namespace Indd2xml_API.Server
 
     private void ProcessTableFrame(XmlElement xmlDocument, XmlElement xmlStory)
     {
-      foreach (XmlElement tableNodeList in xmlStory.SelectNodes(".//table[@attachToArticle='True']"))
+      foreach (XmlElement xmlTable in xmlStory.SelectNodes(".//table[@attachToArticle='True']"))
       {
         XmlElement nodeArticleVisuel = null;
-        nodeArticleVisuel = GetArticleOfVisuel(xmlDocument, xmlStory, tableNodeList.Attributes["textFrameId"].Value);
+        nodeArticleVisuel = GetArticleOfVisuel(xmlDocument, xmlStory, xmlTable.Attributes["textFrameId"].Value);
 
         if (nodeArticleVisuel != null)
-          AddInformationTable(ref nodeArticleVisuel, tableNodeList, xmlStory);
+          AddInformationTable(ref nodeArticleVisuel, xmlTable, xmlStory);
 
         nodeArticleVisuel = null;
       }
@@ -901,21 +901,21 @@ namespace Indd2xml_API.Server
       {
         // If nothing overlaps, the nearest article by ComputeRectDistance is used. Because of <=,
         // ties go to the later article in ArticleList.
-        double? minWidth = null;
+        double? minDistance = null;
 
         foreach (var article in _articles.ArticleList)
         {
           // Distance entre le container du texte et celui de l'image
-          var currentWidth = ComputeRectDistance(article.Left, article.Top, article.Width, article.Height, container.MinLeft, container.MinTop, container.Width, container.Height);
+          var currentDistance = ComputeRectDistance(article.Left, article.Top, article.Width, article.Height, container.MinLeft, container.MinTop, container.Width, container.Height);
 
-          if (minWidth == null)
+          if (minDistance == null)
           {
-            minWidth = currentWidth;
+            minDistance = currentDistance;
             idArticle = article.ArticleIndex;
           }
-          else if (currentWidth <= minWidth)
+          else if (currentDistance <= minDistance)
           {
-            minWidth = currentWidth;
+            minDistance = currentDistance;
             idArticle = article.ArticleIndex;
           }
         }
@@ -1003,10 +1003,10 @@ namespace Indd2xml_API.Server
 
     private void ProcessImgFrame(XmlElement xmlDocument, XmlElement xmlImage)
     {
-      XmlElement articleListNode = null;
+      XmlElement articleNode = null;
 
-      if ((articleListNode = GetArticleOfVisuel(xmlDocument, xmlImage)) != null)
-        AddInformationImage(ref articleListNode, xmlImage);
+      if ((articleNode = GetArticleOfVisuel(xmlDocument, xmlImage)) != null)
+        AddInformationImage(ref articleNode, xmlImage);
     }
 
     private void AddInformationImage(ref XmlElement nodeParent, XmlElement xmlImage, string indexImageFrame = null)
@@ -1101,8 +1101,8 @@ namespace Indd2xml_API.Server
       var tags = new HashSet<string>();
 
       // The "//" path searches the whole document, not only nodeFrame.
-      var cin = nodeFrame.SelectNodes("//characters[@attachToImage='True']");
-      foreach (XmlNode xmlNode in cin)
+      var attachedCharacters = nodeFrame.SelectNodes("//characters[@attachToImage='True']");
+      foreach (XmlNode xmlNode in attachedCharacters)
         tags.Add(xmlNode.Attributes["tag"].Value);
 
       // Association par tag
@@ -1119,7 +1119,7 @@ namespace Indd2xml_API.Server
         }
       }
 
-      cin = null;
+      attachedCharacters = null;
       tags.Clear();
       tags = null;
 
@@ -1227,22 +1227,22 @@ namespace Indd2xml_API.Server
           {
             if (cStyle.AttachToTable || currentTag.Equals("LEGENDE") || currentTag.Equals("CREDIT"))
             {
-              var imageId = xmlStory.Attributes["attachToTable"].Value;
+              var tableId = xmlStory.Attributes["attachToTable"].Value;
               // This looks up the uppercase TABLE copy made by AddInformationTable, so
               // ProcessTableCreditFrames needs ProcessStory to have run first.
-              var imageNode = (XmlElement)xmlDocument.SelectSingleNode(string.Format("//TABLE[@id='{0}']", imageId));
+              var tableNode = (XmlElement)xmlDocument.SelectSingleNode(string.Format("//TABLE[@id='{0}']", tableId));
               if (_nodeArticle == null)
-                _nodeArticle = imageNode;
+                _nodeArticle = tableNode;
               else
               {
-                if (!imageNode.Attributes["id"].Value.Equals(_nodeArticle.Attributes["id"].Value))
+                if (!tableNode.Attributes["id"].Value.Equals(_nodeArticle.Attributes["id"].Value))
                 {
                   EndTitle(ref nodeTag, ref nodePara);
-                  _nodeArticle = imageNode;
+                  _nodeArticle = tableNode;
                 }
               }
 
-              imageNode = null;
+              tableNode = null;
 
               if (_nodeArticle != null)
               {
@@ -1268,8 +1268,8 @@ namespace Indd2xml_API.Server
     {
       var tags = new HashSet<string>();
 
-      var cin = nodeFrame.SelectNodes("//characters[@attachToTable='True']");
-      foreach (XmlNode xmlNode in cin)
+      var attachedCharacters = nodeFrame.SelectNodes("//characters[@attachToTable='True']");
+      foreach (XmlNode xmlNode in attachedCharacters)
         tags.Add(xmlNode.Attributes["tag"].Value);
 
       // Association par tag
@@ -1284,7 +1284,7 @@ namespace Indd2xml_API.Server
         }
       }
 
-      cin = null;
+      attachedCharacters = null;
       tags.Clear();
       tags = null;
 
@@ -1335,22 +1335,22 @@ namespace Indd2xml_API.Server
         return;
       }
 
-      foreach (var image in attachment.ImageList)
+      foreach (var table in attachment.ImageList)
       {
-        foreach (var attached in image.LinkedItem)
+        foreach (var attached in table.LinkedItem)
         {
           var returnStory = xDoc.SelectSingleNode(string.Format("//story[textFrame[@id='{0}']]", attached.Id));
-          XML.AddAttribute(returnStory, "attachToTable", image.Id.ToString());
+          XML.AddAttribute(returnStory, "attachToTable", table.Id.ToString());
 
           // cadre du tableau
-          var returnTable = xDoc.SelectSingleNode(string.Format("//table[@id='{0}']", image.Id));
+          var returnTable = xDoc.SelectSingleNode(string.Format("//table[@id='{0}']", table.Id));
           XML.AddAttribute(returnTable, string.Format("attached{0}", tag), "True");
 
           // update visual information 
-          var visualTop = XML.GetAttributeToDouble("visualTop", returnTable, image.Top);
-          var visualLeft = XML.GetAttributeToDouble("visualLeft", returnTable, image.Left);
-          var visualBottom = XML.GetAttributeToDouble("visualBottom", returnTable, image.Bottom);
-          var visualRight = XML.GetAttributeToDouble("visualRight", returnTable, image.Right);
+          var visualTop = XML.GetAttributeToDouble("visualTop", returnTable, table.Top);
+          var visualLeft = XML.GetAttributeToDouble("visualLeft", returnTable, table.Left);
+          var visualBottom = XML.GetAttributeToDouble("visualBottom", returnTable, table.Bottom);
+          var visualRight = XML.GetAttributeToDouble("visualRight", returnTable, table.Right);
           XML.AddAttribute(returnTable, "visualTop", (visualTop < attached.Top) ? visualTop.ToString() : attached.Top.ToString());
           XML.AddAttribute(returnTable, "visualLeft", (visualLeft < attached.Left) ? visualLeft.ToString() : attached.Left.ToString());
           XML.AddAttribute(returnTable, "visualBottom", (visualBottom > attached.Bottom) ? visualBottom.ToString() : attached.Bottom.ToString());
@@ -1388,7 +1388,7 @@ namespace Indd2xml_API.Server
     private XmlElement GetArticleOfSubArticle(XmlElement xmlSubArticle, XmlElement xmlDocument)
     {
       var idArticleMember = 0;
-      double? minWidth = null;
+      double? minDistance = null;
 
       // The "index" attribute is the same _indexArticle that SetCurrentArticle wrote, so it maps
       // the XML element back to its entry in _articles.
@@ -1409,16 +1409,16 @@ namespace Indd2xml_API.Server
 
         if (xmlArticle != null)
         {
-          var currentWidth = ComputeRectDistance(article.Left, article.Top, article.Width, article.Height, sousArticle.Left, sousArticle.Top, sousArticle.Width, sousArticle.Height);
+          var currentDistance = ComputeRectDistance(article.Left, article.Top, article.Width, article.Height, sousArticle.Left, sousArticle.Top, sousArticle.Width, sousArticle.Height);
 
-          if (minWidth == null)
+          if (minDistance == null)
           {
-            minWidth = currentWidth;
+            minDistance = currentDistance;
             idArticleMember = codeIndex;
           }
-          else if (currentWidth < minWidth)
+          else if (currentDistance < minDistance)
           {
-            minWidth = currentWidth;
+            minDistance = currentDistance;
             idArticleMember = codeIndex;
           }
         }
