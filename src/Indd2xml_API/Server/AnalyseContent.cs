@@ -110,13 +110,6 @@ namespace Indd2xml_API.Server
       arguments.AddParam("SortMode", "", 1);
 
       XmlWriter writer;
-      var resultszw = new XmlWriterSettings();
-
-      resultszw.CheckCharacters = false;
-      resultszw.Encoding = System.Text.Encoding.Unicode;
-      resultszw.Indent = false;
-      // The writer is built from transform.OutputSettings, so the resultszw settings above are not
-      // applied.
       writer = XmlWriter.Create(sortFileName, transform.OutputSettings);
 
       _log.Info("Transforming the file");
