@@ -322,7 +322,7 @@ namespace Indd2xml_API.Server
         private InDesignServer.XMLTag GetXmlTag(XMLTags tags, string prefix)
         {
             // InDesign collections are 1-based, so the loop runs from 1 up to Count inclusive.
-            for (int nIndex = tags.Count, n = 1; n <= nIndex; n++)
+            for (int count = tags.Count, n = 1; n <= count; n++)
             {
                 if (tags[n].Name.Equals(prefix))
                 {
@@ -343,20 +343,20 @@ namespace Indd2xml_API.Server
             int tmpStart = 0;
             int tmpEnd = 0;
             bool boolFirstStart = false;
-            foreach (XmlElement xmlStoryUtility in xmlArticle.ChildNodes)
+            foreach (XmlElement xmlChild in xmlArticle.ChildNodes)
             {
-                if (!xmlStoryUtility.Name.Equals("visuel") && !xmlStoryUtility.Name.Equals("article"))
+                if (!xmlChild.Name.Equals("visuel") && !xmlChild.Name.Equals("article"))
                 {
-                    tmpId = Convert.ToInt32(xmlStoryUtility.Attributes["storyId"].Value);
+                    tmpId = Convert.ToInt32(xmlChild.Attributes["storyId"].Value);
                     if (tmpId.Equals(storyId))
                     {
-                        if (xmlStoryUtility.Name.Equals("TABLE"))
+                        if (xmlChild.Name.Equals("TABLE"))
                         {
                             // A table (the analysis writes it as TABLE) takes a one-character
                             // range at its indexTr position, for example indexTr 7 gives 7..8. It
                             // only widens the range the caller passed in, so the caller's starting
                             // values matter.
-                            tmpStart = Convert.ToInt32(xmlStoryUtility.Attributes["indexTr"].Value);
+                            tmpStart = Convert.ToInt32(xmlChild.Attributes["indexTr"].Value);
                             tmpEnd = tmpStart + 1;
                             if (tmpStart < startPos)
                             {
@@ -369,7 +369,7 @@ namespace Indd2xml_API.Server
                         }
                         else
                         {
-                            foreach (XmlElement tag in xmlStoryUtility.ChildNodes)
+                            foreach (XmlElement tag in xmlChild.ChildNodes)
                             {
                                 foreach (XmlElement paragraph in tag.ChildNodes)
                                 {
@@ -457,20 +457,20 @@ namespace Indd2xml_API.Server
         private InDesignServer.XMLElement AddCharacterRangeToXmlStructureBegin(InDesignServer.Story story, InDesignServer.XMLElement xmlElementStory, InDesignServer.XMLTag xmlTagArticle, int startPos, int endPos)
         {
             ((CStory)this.arrayStory[story.Id]).UpdateStoryTagPosition();
-            int delta1 = ((CStory)this.arrayStory[story.Id]).GetIndex(startPos);
-            int delta2 = ((CStory)this.arrayStory[story.Id]).GetIndex(endPos);
+            int startOffset = ((CStory)this.arrayStory[story.Id]).GetIndex(startPos);
+            int endOffset = ((CStory)this.arrayStory[story.Id]).GetIndex(endPos);
 
             var storyCharacters = story.Characters;
 
-            InDesignServer.Character firstCharacter = storyCharacters[startPos + delta1];
+            InDesignServer.Character firstCharacter = storyCharacters[startPos + startOffset];
             // Positions are shifted by the offset from CStory.GetIndex for tags already placed in
             // the story. If the shifted end goes past the character count, the range ends at the
             // story's last character, so an article reaching the end of the story still gets
             // tagged.
-            InDesignServer.Character secondCharacter = (endPos + delta2) > storyCharacters.Count ? storyCharacters.LastItem() : storyCharacters[endPos + delta2];
+            InDesignServer.Character secondCharacter = (endPos + endOffset) > storyCharacters.Count ? storyCharacters.LastItem() : storyCharacters[endPos + endOffset];
 
-            InDesignServer.Text TEXT = story.Texts.ItemByRange(firstCharacter, secondCharacter)[1];
-            InDesignServer.XMLElement xmlElementArticle = xmlElementStory.XMLElements.Add(xmlTagArticle, TEXT);
+            InDesignServer.Text text = story.Texts.ItemByRange(firstCharacter, secondCharacter)[1];
+            InDesignServer.XMLElement xmlElementArticle = xmlElementStory.XMLElements.Add(xmlTagArticle, text);
 
             return xmlElementArticle;
         }
@@ -506,8 +506,8 @@ namespace Indd2xml_API.Server
                 InDesignServer.Character firstCharacter = storyCharacters[startPos + startOffset];
                 InDesignServer.Character secondCharacter = (endPos + endOffset) > storyCharacters.Count ? storyCharacters.LastItem() : storyCharacters[endPos + endOffset];
 
-                object TEXT = story.Texts.ItemByRange(firstCharacter, secondCharacter)[1];
-                this.lastCreatedObject = xmlElementArticle.XMLElements.Add(xmlTag, TEXT);
+                object text = story.Texts.ItemByRange(firstCharacter, secondCharacter)[1];
+                this.lastCreatedObject = xmlElementArticle.XMLElements.Add(xmlTag, text);
             }
         }
     }

@@ -80,7 +80,7 @@ namespace Indd2xml_API.Server
 			if (  File.Exists(fn) )
 			{
 
-				XmlSerializer xmlReader = new XmlSerializer(this.UserPreferences.GetType());
+				XmlSerializer serializer = new XmlSerializer(this.UserPreferences.GetType());
 
 				XmlReaderSettings xmlSettings = new XmlReaderSettings();
 				xmlSettings.CloseInput = true;
@@ -90,11 +90,11 @@ namespace Indd2xml_API.Server
 					// A root element of another type makes Deserialize throw rather than return
 					// null; a file holding another type leaves UserPreferences null after the "as"
 					// cast.
-					UserPreferences = xmlReader.Deserialize(xReader) as SpecificSettings;
+					UserPreferences = serializer.Deserialize(xReader) as SpecificSettings;
 					xReader.Close();
 				}
 
-				xmlReader = null;
+				serializer = null;
 			}
 			else // File not found. 
 			{
@@ -132,7 +132,7 @@ namespace Indd2xml_API.Server
 				this._preferenceFileName = this._defaultFileName;
 			}
 
-			XmlSerializer xmlWriter = new XmlSerializer(this.UserPreferences.GetType());
+			XmlSerializer serializer = new XmlSerializer(this.UserPreferences.GetType());
 
 			XmlWriterSettings xmlSettings = new XmlWriterSettings();
 			xmlSettings.Indent = true;
@@ -148,12 +148,12 @@ namespace Indd2xml_API.Server
 			// Overwrites any existing file; if Serialize throws, Close is skipped and the file
 			// handle stays open.
 			XmlWriter xWriter = XmlWriter.Create(this._preferenceFileName, xmlSettings);
-			xmlWriter.Serialize(xWriter, this.UserPreferences);
+			serializer.Serialize(xWriter, this.UserPreferences);
 
 			xWriter.Close();
 
 			xWriter = null;
-			xmlWriter = null;
+			serializer = null;
 		}
 		#endregion Methods 
 
