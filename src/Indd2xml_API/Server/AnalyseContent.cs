@@ -310,8 +310,6 @@ namespace Indd2xml_API.Server
 
             if (styleDef != null)
             {
-              var func = styleDef.ScriptFunction;
-              func.Equals(string.Empty);
               var xmlAttribute = xmlChars.OwnerDocument.CreateAttribute("tag");
               xmlAttribute.Value = styleDef.Tag;
               xmlChars.Attributes.Append(xmlAttribute);

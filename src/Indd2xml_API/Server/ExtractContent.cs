@@ -133,11 +133,10 @@ namespace Indd2xml_API.Server
             // result is 1.
             for (int i = 0; i < colArray.Length; i++)
             {
-                double x = left;
-                object o = colArray[++i];
+                object rightPosition = colArray[++i];
                 // The second test stops the loop at the last pair, so items beyond every column
                 // fall into it.
-                if (x < ((double)o + adjust) || i >= colArray.Length - 2)
+                if (left < ((double)rightPosition + adjust) || i >= colArray.Length - 2)
                 {
                     index = i;
                     break;
